@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class AboutWidget : BaseWidget {
+	
+	public GameObject m_CloseBtn;
+	
+	void Start ()
+	{
+		UIEventListener.Get(m_CloseBtn).onClick = OnClose;
+	}
+	
+	private void OnClose(GameObject go)
+	{
+		Game.UIManager.CloseWidget();
+	}
+}

@@ -1,0 +1,10 @@
+namespace BallGame
+{
+    public class GameReward
+    {
+        public int RewardType;
+        public int Id;
+        public int Count;
+
+    }
+}

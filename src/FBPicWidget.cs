@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class FBPicWidget : MonoBehaviour {
+	public UITexture m_Texture;
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class PayBox : MonoBehaviour {
+	public GameObject m_ConfirmBtn;
+	public GameObject m_CancelBtn;
+	public UILabel m_Text;
+	
+	public ConfirmBox.ConfirmDelegate m_ConfirmCallBack;
+	public ConfirmBox.CancelDelegate m_CancelCallBack;
+	
+	void Start () {
+		UIEventListener.Get(m_ConfirmBtn).onClick = OnConfirmBtn;
+		UIEventListener.Get(m_CancelBtn).onClick = OnCancelBtn;
+	}
+	
+	public void Init(string text, ConfirmBox.ConfirmDelegate confirmCallBack, ConfirmBox.CancelDelegate cancelCallBack)
+	{
+		m_Text.text = text;
+		m_ConfirmCallBack = confirmCallBack;
+		m_CancelCallBack = cancelCallBack;
+	}		
+	
+	private void OnConfirmBtn(GameObject go)
+	{
+		if(m_ConfirmCallBack != null)
+		{
+			m_ConfirmCallBack();
+		}
+		Game.BoxManger.CloseBox();
+	}
+	
+	private void OnCancelBtn(GameObject go)
+	{
+		if(m_CancelCallBack != null)
+		{
+			m_CancelCallBack();
+		}
+		Game.BoxManger.CloseBox();
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PropBuyWidget : MonoBehaviour
+{
+
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+}
