@@ -1,5 +1,3 @@
-using Framework.SDKs.ThirdPartyPlatforms;
-using Game;
 using UnityEngine;
 using System.Collections.Generic;
 

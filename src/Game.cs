@@ -5,13 +5,9 @@ using System.Collections.Generic;
 
 using BallGame;
 
-using Framework.Ball;
-using Framework.Core;
 using Framework.Resource;
 using Framework.Event;
-using Framework.ObjectPool;
 using Framework.Audio;
-using Framework.Scene;
 
 public class Game : MonoBehaviour
 {

@@ -14,6 +14,11 @@ public class PropShopBox : MonoBehaviour
 	public UILabel m_Describe;
 	public UISprite m_Icon;
 	
+	public enum BuyType
+	{
+		Useless_BuyTimes = (int)BallGameDefine.ShopTabItem.Prop_AddTime,
+	}
+
 	private int m_ItemTabID;
 	void Start ()
 	{
@@ -23,6 +28,11 @@ public class PropShopBox : MonoBehaviour
 		UIEventListener.Get(m_BuyBtn).onClick = OnBuy;
 	}
 	
+	public void Init(BuyType type)
+	{
+		Init((int)type);
+	}
+
 	public void Init(int itemTabId)
 	{
 		m_ItemTabID = itemTabId;

@@ -7,7 +7,6 @@
  * registers.
  */
 using UnityEngine;
-using Game;
 using BallGame;
 using Framework.Event;
 

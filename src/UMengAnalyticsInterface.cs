@@ -17,6 +17,9 @@ public class UMengAnalyticsInterface: AnalyticsTool {
 		GameLose,
 		UserLevel,
 		MaxLevel,
+		DiamondCount,
+		MID,
+		LevelComplete,
 	}
 	
 	public UMengAnalyticsInterface () {}

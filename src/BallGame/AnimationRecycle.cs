@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Game;
-using Framework.SDKs.NativeSdk;
 
 namespace BallGame
 {
@@ -38,7 +36,7 @@ namespace BallGame
 
         public GameObject CreateAnimObj(string animName)
         {
-            Transform templateRoot = GameConfig.m_TemplateRoot;
+            Transform templateRoot = Game.GameConfig.m_TemplateRoot;
             Transform templateObj = templateRoot.FindChild(animName);
             if (templateObj != null)
             {
@@ -61,7 +59,7 @@ namespace BallGame
                 UnUseAnimList.Add(animObj.name, unuseObjList);
             }
             animObj.SetActive(false);
-            animObj.transform.parent = GameConfig.m_AnimRecycleRoot;
+            animObj.transform.parent = Game.GameConfig.m_AnimRecycleRoot;
             animObj.transform.localPosition = Vector3.zero;
             UnUseAnimList[animObj.name].Add(animObj);
         }

@@ -1,7 +1,6 @@
 using Framework;
 using Framework.Data;
 using Framework.Event;
-using Framework.UnityExtension;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

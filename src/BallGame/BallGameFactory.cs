@@ -1,7 +1,5 @@
 using UnityEngine;
 using Framework;
-using Framework.Unity.UI;
-using Effect;
 
 namespace BallGame
 {
@@ -150,7 +148,7 @@ namespace BallGame
         }
         public GameObject CreateCrossBall(CrossBallType type, ObjectColor color)
         {
-            if (color == ObjectColor.Nothing)
+            if (color == ObjectColor.None)
             {
                 color = ObjectColor.Blue;
             }

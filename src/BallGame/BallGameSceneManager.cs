@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Framework.Event;
-using Framework.Utility;
 using EventDefine = Framework.Event.EventDefine;
 using Random = UnityEngine.Random;
 

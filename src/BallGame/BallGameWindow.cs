@@ -614,7 +614,7 @@ namespace BallGame
         {
             //bomb
             ObjectColor color = BallGameManager.DataPool.GetSelectedBallColor();
-            if (color == ObjectColor.Color0)//如果为灰的为空的，直接return
+            if (color == ObjectColor.None)//如果为灰的为空的，直接return
             {
                 return;
             }
@@ -635,7 +635,7 @@ namespace BallGame
         {
             //cross
             ObjectColor color = BallGameManager.DataPool.GetSelectedBallColor();
-            if (color == ObjectColor.Color0)//如果为灰的为空的，直接return
+            if (color == ObjectColor.None)//如果为灰的为空的，直接return
             {
                 return;
             }

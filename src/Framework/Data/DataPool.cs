@@ -6,7 +6,7 @@
  * read level star thresholds and shop rows from DataTable, where each shop row ID is built from a
  * per-channel base plus an item offset.
  */
-using Framework.Data.BallGame;
+using BallGame;
 using Framework.Life;
 using System.Collections.Generic;
 using UnityEngine;
@@ -249,7 +249,7 @@ namespace Framework.Data
             return starScore;
         }
 
-        public static int GetDiamondPriceOfProps(Framework.Data.BallGame.BallGamePropsType propType)
+        public static int GetDiamondPriceOfProps(BallGame.BallGamePropsType propType)
         {
             Tab_Shop shopItem = GetShopTabByChannelID(BallGameDefine.ChannelName, (BallGameDefine.ShopTabItem)propType);
             if (shopItem != null)

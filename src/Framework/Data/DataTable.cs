@@ -6,6 +6,7 @@ using UnityEngine;
 namespace Framework.Data {
 	[Serializable]
 	public class DataTable {
+		public delegate void SerializableTable(System.Collections.ArrayList valuesList, string skey, System.Collections.Hashtable _hash);
 		public static bool IsLoadFromLocal = false;
 	    #region TableData
 		private static Hashtable g_BallgameGuide = new Hashtable();

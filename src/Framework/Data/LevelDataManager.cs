@@ -284,9 +284,9 @@ namespace Framework.Data
             Hashtable areaList = DataTable.GetFubenArea();
             foreach (DictionaryEntry entry in areaList)
             {
-                // Returns the key of the first area whose CityIDEnd is at least levelID; if no
-                // area matches, the area count is returned.
-                if (levelID > (entry.Value as Tab_FubenArea).CityIDEnd)
+                // Returns the key of the area whose level range holds levelID, whatever the
+                // table's order; if no area matches, the area count is returned.
+                if (levelID > (entry.Value as Tab_FubenArea).CityIDEnd || levelID < (entry.Value as Tab_FubenArea).CityIDBegin)
                 {
                     continue;
                 }

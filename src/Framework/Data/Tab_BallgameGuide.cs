@@ -36,7 +36,7 @@ namespace Framework.Data {
 		}
 		
 		public bool LoadTable(Hashtable _tab) {
-	        if (!DataTable.ReaderPList(GetInstanceFile(), new SerializableTable(SerializableTable), _tab)) {
+	        if (!DataTable.ReaderPList(GetInstanceFile(), new DataTable.SerializableTable(SerializableTable), _tab)) {
 	            throw TableException.ErrorReader("Load File{0} Fail!!!", new object[] { GetInstanceFile() });
 	        }
 			return true;

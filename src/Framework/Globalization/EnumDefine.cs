@@ -357,7 +357,8 @@ namespace BallGame
         PropsPin,
         PropsHammer,
         PropsBrush,
-        PropsNewHammer
+        PropsNewHammer,
+        General3Save
     }
 
     public enum BallMapObjType
@@ -424,8 +425,6 @@ namespace BallGame
 #region Game
 namespace Framework.Data
 {
-    public delegate void SerializableTable(System.Collections.ArrayList valuesList, string skey, System.Collections.Hashtable _hash);
-
     public interface ITableOperate
     {
         bool LoadTable(System.Collections.Hashtable _tab);

@@ -1,0 +1,308 @@
+// Stand-in for Unity's engine: colliders, Rigidbody, Collision and Physics queries (2-D shapes in x, y; no simulation).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		[SerializeField]
+		bool m_Enabled = true;
+
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set { m_Enabled = value; }
+		}
+
+		// The shape in the x, y plane: world centre, half extents and angle about z (box, radius -1) or radius (circle); false: none.
+		internal virtual bool Shape(out Vector2 centre, out Vector2 half, out float radius, out double angle)
+		{
+			centre = transform.position;
+			half = default(Vector2);
+			radius = 0;
+			angle = 0;
+			return false;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+
+		internal override bool Shape(out Vector2 centre, out Vector2 half, out float radius, out double angle)
+		{
+			Vector3 scale = transform.lossyScale;
+			centre = transform.TransformPoint(center);
+			half = new Vector2(Math.Abs(size.x * scale.x) / 2, Math.Abs(size.y * scale.y) / 2);
+			radius = -1;
+			angle = transform.eulerAngles.z * Math.PI / 180.0;
+			return true;
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+
+		internal override bool Shape(out Vector2 centre, out Vector2 half, out float r, out double angle)
+		{
+			Vector3 s = transform.lossyScale;
+			centre = transform.TransformPoint(center);
+			half = default(Vector2);
+			r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+			angle = 0;
+			return true;
+		}
+	}
+
+	/// <summary>Collision messages come only from code that sends them (the host or tests build one for a collider).</summary>
+	public class Collision
+	{
+		readonly Collider m_Collider;
+
+		public Collision(Collider collider)
+		{
+			m_Collider = collider;
+		}
+
+		public Collider collider
+		{
+			get { return m_Collider; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return m_Collider == null ? null : m_Collider.gameObject; }
+		}
+	}
+
+	public enum ForceMode
+	{
+		Force = 0,
+		Impulse = 1,
+		VelocityChange = 2,
+		Acceleration = 5
+	}
+
+	/// <summary>Stores what it is given; nothing moves.</summary>
+	public class Rigidbody : Component
+	{
+		public float mass = 1;
+		public Vector3 velocity = Vector3.zero;
+		public bool isKinematic;
+		public bool useGravity = true;
+
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (mode == ForceMode.VelocityChange)
+				velocity += force;
+			else if (mode == ForceMode.Impulse && mass > 0)
+				velocity += force / mass;
+		}
+	}
+
+	public struct Ray
+	{
+		Vector3 m_Origin;
+		Vector3 m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			m_Origin = origin;
+			float m = direction.magnitude;
+			m_Direction = m > 1e-6f ? direction / m : direction;
+		}
+
+		public Vector3 origin
+		{
+			get { return m_Origin; }
+		}
+
+		public Vector3 direction
+		{
+			get { return m_Direction; }
+		}
+	}
+
+	public struct RaycastHit
+	{
+		internal Collider m_Collider;
+		internal Vector3 m_Point;
+		internal float m_Distance;
+
+		public Collider collider
+		{
+			get { return m_Collider; }
+		}
+
+		public Transform transform
+		{
+			get { return m_Collider == null ? null : m_Collider.transform; }
+		}
+
+		public Vector3 point
+		{
+			get { return m_Point; }
+		}
+
+		public float distance
+		{
+			get { return m_Distance; }
+		}
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+		/// <summary>The collider containing the ray origin's x, y that is nearest in z (the distance is not used).</summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		{
+			hitInfo = default(RaycastHit);
+			bool found = false;
+			foreach (RaycastHit hit in Cast(ray, distance, -1, true))
+			{
+				if (!found || hit.m_Point.z < hitInfo.m_Point.z)
+					hitInfo = hit;
+				found = true;
+			}
+			return found;
+		}
+
+		/// <summary>A ray along +z hits the colliders containing its origin's x, y; another ray hits those its
+		/// segment (origin to origin + direction * distance) crosses in x, y. Nearest first.</summary>
+		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
+		{
+			List<RaycastHit> hits = Cast(ray, distance, layerMask, false);
+			hits.Sort((a, b) => a.m_Distance.CompareTo(b.m_Distance));
+			return hits.ToArray();
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius)
+		{
+			return OverlapSphere(position, radius, -1);
+		}
+
+		/// <summary>The colliders whose shape meets the circle of that radius around the position, in x, y.</summary>
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		{
+			List<Collider> result = new List<Collider>();
+			foreach (Collider c in Colliders(layerMask))
+			{
+				Vector2 centre, half;
+				float r;
+				double angle;
+				if (!c.Shape(out centre, out half, out r, out angle))
+					continue;
+				Vector2 p = Local(position, centre, angle);
+				if (r >= 0 ? p.x * p.x + p.y * p.y <= (r + radius) * (r + radius) : Clamped(p, half) <= radius)
+					result.Add(c);
+			}
+			return result.ToArray();
+		}
+
+		static List<Collider> Colliders(int layerMask)
+		{
+			List<Collider> list = new List<Collider>();
+			foreach (Component c in Host.s_Components)
+			{
+				Collider col = c as Collider;
+				if (col != null && !col.m_Destroyed && col.enabled && (layerMask & (1 << col.gameObject.layer)) != 0 && col.gameObject.activeInHierarchy)
+					list.Add(col);
+			}
+			return list;
+		}
+
+		static List<RaycastHit> Cast(Ray ray, float distance, int layerMask, bool pointOnly)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			Vector3 o = ray.origin, d = ray.direction;
+			bool alongZ = pointOnly || Math.Abs(d.x) < 1e-6f && Math.Abs(d.y) < 1e-6f;
+			Vector3 end = o + d * distance;
+			foreach (Collider c in Colliders(layerMask))
+			{
+				Vector2 centre, half;
+				float r;
+				double angle;
+				if (!c.Shape(out centre, out half, out r, out angle))
+					continue;
+				Vector2 a = Local(o, centre, angle);
+				Vector3 at = c.transform.position;
+				if (alongZ)
+				{
+					bool inside = r >= 0 ? a.x * a.x + a.y * a.y <= r * r : Math.Abs(a.x) <= half.x && Math.Abs(a.y) <= half.y;
+					if (inside)
+						hits.Add(new RaycastHit { m_Collider = c, m_Point = new Vector3(o.x, o.y, at.z), m_Distance = Math.Abs(at.z - o.z) });
+					continue;
+				}
+				Vector2 b = Local(end, centre, angle);
+				float t = r >= 0 ? SegmentCircle(a, b, r) : SegmentBox(a, b, half);
+				if (t >= 0)
+				{
+					Vector3 p = o + (end - o) * t;
+					hits.Add(new RaycastHit { m_Collider = c, m_Point = p, m_Distance = (p - o).magnitude });
+				}
+			}
+			return hits;
+		}
+
+		// The point in the shape's frame: relative to its centre, turned back by its angle about z.
+		static Vector2 Local(Vector3 p, Vector2 centre, double angle)
+		{
+			double dx = p.x - centre.x, dy = p.y - centre.y, c = Math.Cos(-angle), s = Math.Sin(-angle);
+			return new Vector2((float)(dx * c - dy * s), (float)(dx * s + dy * c));
+		}
+
+		// Distance from p to the box of half extents h around the origin (0 inside).
+		static float Clamped(Vector2 p, Vector2 h)
+		{
+			float x = Math.Max(Math.Abs(p.x) - h.x, 0), y = Math.Max(Math.Abs(p.y) - h.y, 0);
+			return (float)Math.Sqrt(x * x + y * y);
+		}
+
+		// The first fraction of the segment a..b inside the circle of radius r around the origin, or -1.
+		static float SegmentCircle(Vector2 a, Vector2 b, float r)
+		{
+			if (a.x * a.x + a.y * a.y <= r * r)
+				return 0;
+			double dx = b.x - a.x, dy = b.y - a.y;
+			double qa = dx * dx + dy * dy, qb = 2 * (a.x * dx + a.y * dy), qc = a.x * a.x + a.y * a.y - r * r;
+			double disc = qb * qb - 4 * qa * qc;
+			if (qa < 1e-12 || disc < 0)
+				return -1;
+			double t = (-qb - Math.Sqrt(disc)) / (2 * qa);
+			return t >= 0 && t <= 1 ? (float)t : -1;
+		}
+
+		// The first fraction of the segment a..b inside the box of half extents h around the origin, or -1.
+		static float SegmentBox(Vector2 a, Vector2 b, Vector2 h)
+		{
+			double t0 = 0, t1 = 1;
+			double[] p = { a.x, a.y }, d = { b.x - a.x, b.y - a.y }, e = { h.x, h.y };
+			for (int i = 0; i < 2; i++)
+			{
+				if (Math.Abs(d[i]) < 1e-12)
+				{
+					if (Math.Abs(p[i]) > e[i])
+						return -1;
+					continue;
+				}
+				double ta = (-e[i] - p[i]) / d[i], tb = (e[i] - p[i]) / d[i];
+				if (ta > tb)
+				{
+					double x = ta;
+					ta = tb;
+					tb = x;
+				}
+				t0 = Math.Max(t0, ta);
+				t1 = Math.Min(t1, tb);
+				if (t0 > t1)
+					return -1;
+			}
+			return (float)t0;
+		}
+	}
+}
