@@ -168,12 +168,13 @@ public static class Player
 		return "unknown command: " + line + "\n";
 	}
 
-	/// <summary>What NGUI does on a tap: the object's onClick listener, then its OnClick message; then one frame.</summary>
+	/// <summary>What NGUI does on a tap: the object's onClick listener, then its OnClick message; then one frame, which sees the touch's release over the object.</summary>
 	public static bool Click(string path)
 	{
 		GameObject go = GameObject.Find(path);
 		if (go == null || go.collider == null || !go.collider.enabled)
 			return false;
+		Host.SetMouse(Game.GameConfig.m_UICamera.WorldToScreenPoint(go.transform.position), false, false, true);
 		UIEventListener listener = go.GetComponent<UIEventListener>();
 		if (listener != null && listener.onClick != null)
 			listener.onClick(go);
