@@ -20,6 +20,7 @@ public static class Play
 	public static string Start(string save = null)
 	{
 		save = save ?? NewSave();
+		Host.DataPath = save;
 		typeof(BallGame.BallGameManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		AnalyticsManager.m_Manager = null;
 		Player.BuildScene(save);

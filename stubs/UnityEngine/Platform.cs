@@ -241,12 +241,16 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		/// <summary>The activity: Pay(goodID, object, method) answers "3" (not paid) and OnExitGame(object, method) answers "1"
-		/// (quit), each to that object's method on the next frame; OnMoreGameClicked() says the page would open.</summary>
+		/// <summary>The activity: Pay(goodID, object, method) says which good the pay dialog asks for and answers "3" (not paid);
+		/// OnExitGame(object, method) answers "1" (quit), each to that object's method on the next frame; OnMoreGameClicked()
+		/// says the page would open.</summary>
 		public void Call(string methodName, params object[] args)
 		{
 			if (m_ClassName == "activity" && methodName == "Pay" && args.Length >= 3)
+			{
+				Console.Out.WriteLine("[activity] pay " + args[0]);
 				Answer(args[1] as string, args[2] as string, "3");
+			}
 			else if (m_ClassName == "activity" && methodName == "OnExitGame" && args.Length >= 2)
 				Answer(args[0] as string, args[1] as string, "1");
 			else if (m_ClassName == "activity" && methodName == "OnMoreGameClicked")
