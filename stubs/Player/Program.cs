@@ -184,7 +184,7 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>The active objects under the UI root and the ball scene, one a line.</summary>
+	/// <summary>The active objects under the UI root and the ball scene, one a line; then the scene's other sprites.</summary>
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -192,7 +192,11 @@ public static class Player
 		{
 			if (root.activeSelf && (root.name == "UI Root" || root.name == "BallGameScene" || root.name == "Game"))
 				Print(root.transform, root.name, sb);
+			else if (root.activeSelf && root.GetComponent<SpriteRenderer>() != null)
+				sb.Append(root.name).Append(SpriteName(root)).Append('\n');
 		}
+		if (Game.GameConfig.m_LevelBG.activeSelf)
+			sb.Append("GameConfig/LevelBG").Append(SpriteName(Game.GameConfig.m_LevelBG)).Append('\n');
 		return sb.ToString();
 	}
 
@@ -221,6 +225,13 @@ public static class Player
 			if (child.gameObject.activeSelf)
 				Print(child, path + "/" + child.name, sb);
 		}
+	}
+
+	// The sprite a scene sprite shows (the level background, the tip icon over a chain).
+	static string SpriteName(GameObject go)
+	{
+		SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
+		return sr.sprite == null ? "" : " sprite=" + sr.sprite.name;
 	}
 
 	static bool HasOnClick(GameObject go)
