@@ -1,5 +1,5 @@
 // Stand-in for the Unity player on the phone: builds the main scene in code, runs frames of game
-// time, takes typed commands in place of touches and keys, and prints what the screen shows.
+// time, takes typed commands in place of touches, keys and the phone's tilt, and prints what the screen shows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -151,6 +151,11 @@ public static class Player
 			case "wait":
 				Host.Wait(float.Parse(arg));
 				return "";
+			case "tilt":
+				string[] g = arg.Split(' ');
+				Host.SetAcceleration(new Vector3(float.Parse(g[0]), float.Parse(g[1]), float.Parse(g[2])));
+				Host.Frame();
+				return "";
 			case "key":
 				Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
 				Host.Frame();
@@ -184,19 +189,15 @@ public static class Player
 		return true;
 	}
 
-	/// <summary>The active objects under the UI root and the ball scene, one a line; then the scene's other sprites.</summary>
+	/// <summary>The active objects under the UI root, the ball scene and the game config, and the scene's other sprites (the tip icon over a chain), one a line.</summary>
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
 		foreach (GameObject root in Host.RootObjects())
 		{
-			if (root.activeSelf && (root.name == "UI Root" || root.name == "BallGameScene" || root.name == "Game"))
+			if (root.activeSelf && (root.name == "UI Root" || root.name == "BallGameScene" || root.name == "Game" || root.name == "GameConfig" || root.GetComponent<SpriteRenderer>() != null))
 				Print(root.transform, root.name, sb);
-			else if (root.activeSelf && root.GetComponent<SpriteRenderer>() != null)
-				sb.Append(root.name).Append(SpriteName(root)).Append('\n');
 		}
-		if (Game.GameConfig.m_LevelBG.activeSelf)
-			sb.Append("GameConfig/LevelBG").Append(SpriteName(Game.GameConfig.m_LevelBG)).Append('\n');
 		return sb.ToString();
 	}
 
@@ -212,6 +213,12 @@ public static class Player
 		BallObjectBase ball = t.GetComponent<BallObjectBase>();
 		if (ball != null)
 			line.Append(" ball=" + ball.GetType().Name + " color=" + ball.Color + " at=(" + t.position.x.ToString("0.00") + ", " + t.position.y.ToString("0.00") + ")");
+		BarrierBase barrier = t.GetComponent<BarrierBase>();
+		if (barrier != null)
+			line.Append(" barrier=" + barrier.GetType().Name + " at=(" + t.position.x.ToString("0.00") + ", " + t.position.y.ToString("0.00") + ")");
+		SpriteRenderer renderer = t.GetComponent<SpriteRenderer>();
+		if (renderer != null && renderer.enabled && renderer.sprite != null)
+			line.Append(" sprite=" + renderer.sprite.name);
 		if (t.gameObject.collider != null && t.gameObject.collider.enabled && (t.GetComponent<UIEventListener>() != null || HasOnClick(t.gameObject)))
 			line.Append(" [tap]");
 		AudioSource audio = t.GetComponent<AudioSource>();
@@ -225,13 +232,6 @@ public static class Player
 			if (child.gameObject.activeSelf)
 				Print(child, path + "/" + child.name, sb);
 		}
-	}
-
-	// The sprite a scene sprite shows (the level background, the tip icon over a chain).
-	static string SpriteName(GameObject go)
-	{
-		SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
-		return sr.sprite == null ? "" : " sprite=" + sr.sprite.name;
 	}
 
 	static bool HasOnClick(GameObject go)

@@ -23,6 +23,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<int, Action>> s_Later = new List<KeyValuePair<int, Action>>();
 
 		internal static Vector3 s_MousePosition;
+		internal static Vector3 s_Acceleration = new Vector3(0, -1, 0);
 		internal static bool s_MouseDown, s_MouseHeld, s_MouseUp;
 		internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 
@@ -79,6 +80,7 @@ namespace UnityEngine
 			s_InFrame = false;
 			s_EndOfFrame = false;
 			s_MousePosition = Vector3.zero;
+			s_Acceleration = new Vector3(0, -1, 0);
 			s_MouseDown = s_MouseHeld = s_MouseUp = false;
 			s_Keys.Clear();
 			Physics.gravity = new Vector3(0, -9.81f, 0);
@@ -202,6 +204,12 @@ namespace UnityEngine
 			s_MouseDown = down;
 			s_MouseHeld = held;
 			s_MouseUp = up;
+		}
+
+		/// <summary>The phone's tilt (Input.acceleration, in g) from the next frame on; upright is (0, -1, 0).</summary>
+		public static void SetAcceleration(Vector3 acceleration)
+		{
+			s_Acceleration = acceleration;
 		}
 
 		/// <summary>GetKey(key) is true during the next frame only.</summary>

@@ -12,7 +12,7 @@ namespace UnityEngine
 		Escape = 27
 	}
 
-	/// <summary>What the host set for the current frame (Host.SetMouse, Host.PressKey).</summary>
+	/// <summary>What the host set for the current frame (Host.SetMouse, Host.PressKey, Host.SetAcceleration).</summary>
 	public static class Input
 	{
 		public static Vector3 mousePosition
@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		public static Vector3 acceleration
 		{
-			get { return new Vector3(0, -1, 0); }
+			get { return Host.s_Acceleration; }
 		}
 
 		public static bool GetKey(KeyCode key)
