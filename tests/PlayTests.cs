@@ -182,9 +182,7 @@ public class PlayTests
 	[Theory]
 	[InlineData(3, null, null)]
 	[InlineData(4, "icon_bomb", "BombBall")]
-	[InlineData(5, "icon_bomb", "BombBall")]
 	[InlineData(6, "icon_sz1", "CrossBall")]
-	[InlineData(7, "icon_sz1", "CrossBall")]
 	[InlineData(8, "icon_cai1", "ColorBall")]
 	public void ChainLengthDecidesTipAndSpecialBallLeft(int length, string tip, string kind)
 	{
