@@ -81,10 +81,7 @@ namespace UnityEngine
 
 	public enum ForceMode
 	{
-		Force = 0,
-		Impulse = 1,
-		VelocityChange = 2,
-		Acceleration = 5
+		VelocityChange = 2
 	}
 
 	/// <summary>Stores what it is given; nothing moves.</summary>
@@ -92,15 +89,11 @@ namespace UnityEngine
 	{
 		public float mass = 1;
 		public Vector3 velocity = Vector3.zero;
-		public bool isKinematic;
-		public bool useGravity = true;
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (mode == ForceMode.VelocityChange)
 				velocity += force;
-			else if (mode == ForceMode.Impulse && mass > 0)
-				velocity += force / mass;
 		}
 	}
 
@@ -141,16 +134,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return m_Collider == null ? null : m_Collider.transform; }
-		}
-
-		public Vector3 point
-		{
-			get { return m_Point; }
-		}
-
-		public float distance
-		{
-			get { return m_Distance; }
 		}
 	}
 
