@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using BallGame;
 using UnityEngine;
 using Xunit;
 
@@ -43,5 +45,53 @@ public static class Play
 	{
 		string path = Path.Combine(save, "analytics.log");
 		return File.Exists(path) ? File.ReadAllText(path) : "";
+	}
+
+	/// <summary>Opens every level, goes from the title to that level's goal screen and taps Play (one frame).</summary>
+	public static string Enter(int level)
+	{
+		string save = Start();
+		Game.DataPool.mLevelDataManager.DebugOpenAllLevel();
+		Start(save);
+		Click("UI Root/Windows/StartWindow(Clone)/StartBtn");
+		Host.Wait(1);
+		string area = level <= 6 ? "1" : "2";
+		Click("UI Root/Windows/MapWindow(Clone)/ScrollView/Grid/" + area + "/Content/Area_" + area + "(Clone)/LevelRoot/" + level);
+		Host.Wait(1);
+		Click("UI Root/Widgets/GoalWidget(Clone)/PlayBtn");
+		return save;
+	}
+
+	/// <summary>The point of a cell of the level grid (column 1..7 from the left, row 1..11 from the bottom of the field), where the game puts blocks and guide balls.</summary>
+	public static Vector3 Cell(int column, int row)
+	{
+		return BallGameManager.Instance.mBallGameSceneManager.GetBlockPos(column, row);
+	}
+
+	/// <summary>Puts a ball the factory made into the field at that cell; it settles from there.</summary>
+	public static BallObjectBase Lay(GameObject ball, int column, int row)
+	{
+		ball.transform.parent = BallGameManager.Instance.mBallGameSceneManager.Spawn.transform;
+		ball.transform.position = Cell(column, row);
+		return ball.GetComponent<BallObjectBase>();
+	}
+
+	/// <summary>Takes every ball of those kinds (all if none given) out of the field, as the game recycles them; the game tops the field up from the spawn about a second later.</summary>
+	public static void ClearField(params Type[] kinds)
+	{
+		foreach (BallObjectBase ball in BallGameManager.Instance.mBallGameSceneManager.Spawn.GetComponentsInChildren<BallObjectBase>())
+			if (kinds.Length == 0 || Array.IndexOf(kinds, ball.GetType()) >= 0)
+				BallGameManager.Instance.BallRecycle.RecycleBall(ball.gameObject);
+	}
+
+	/// <summary>Presses the first ball where it lies now, moves over the others, releases.</summary>
+	public static void Link(params BallObjectBase[] balls)
+	{
+		for (int i = 0; i < balls.Length; i++)
+		{
+			Vector3 p = balls[i].transform.position;
+			Player.Command(string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", i == 0 ? "press" : "move", p.x, p.y));
+		}
+		Player.Command("release");
 	}
 }

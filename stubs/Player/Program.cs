@@ -63,31 +63,50 @@ public static class Player
 		config.m_AnimRecycleRoot = Make("AnimRecycleRoot", configObj, 11).transform;
 		config.m_TemplateRoot = Make("TemplateRoot", configObj, 11).transform;
 
+		// The field: 7 x 11 grid cells of about one ball (IceAnchor), row 1 on the bottom (top surface y -20.3),
+		// walls at |x| 3.68 up to y -9.5; the Spawn at the origin. Walls are solid boxes of one unit.
 		GameObject walls = Make("Walls", configObj, 11);
 		BallGameWallManager wallManager = walls.AddComponent<BallGameWallManager>();
 		config.m_WallManager = wallManager;
 		wallManager.m_NormalWalls = Make("NormalWalls", walls, 11);
 		wallManager.m_MultiSpawnWalls = Make("MultiSpawnWalls", walls, 11);
 		wallManager.m_GravityWalls = Make("GravityWalls", walls, 11);
+		// normal: the field's sides, and a funnel above them that takes the balls spawned at x -5..4, y -3..4
+		Transform normal = wallManager.m_NormalWalls.transform;
+		Box("Left", normal, -4.18f, -27.25f, 1, 35.5f, 0);
+		Box("Right", normal, 4.18f, -27.25f, 1, 35.5f, 0);
+		Slab("FunnelLeft", normal, -4.18f, -10, -6.25f, -4);
+		Slab("FunnelRight", normal, 4.18f, -10, 6.25f, -4);
+		Box("UpperLeft", normal, -6.25f, 2, 1, 12, 0);
+		Box("UpperRight", normal, 6.25f, 2, 1, 12, 0);
+		// multi-spawn (as BallGameWallManager moves them; here for BallEnter row 11): on the left the spawn point at the
+		// field's side in a gap of the wall at row 11, a ramp and a cap outside it (lowered to row n for 1|n); on the right
+		// a lid over the field at row 11 with a hole over column 7 under the spawn point (shifted left to column n for
+		// n|11, lowered for 7|n).
 		Transform multi = wallManager.m_MultiSpawnWalls.transform;
-		wallManager.m_MultiSpawn_Left = Place("Left", multi, -4, 0);
-		wallManager.m_MultiSpawn_Right = Place("Right", multi, 4, 0);
-		wallManager.m_MultiSpawn_LeftTop = Place("LeftTop", multi, -4, 5);
-		wallManager.m_MultiSpawn_RightTop = Place("RightTop", multi, 4, 5);
-		wallManager.m_MultiSpawn_SpawnLeft = Place("SpawnLeft", multi, -3.5f, 6);
-		wallManager.m_MultiSpawn_SpawnRight = Place("SpawnRight", multi, 3.5f, 6);
-		wallManager.m_MultiSpawn_TopLeft = Place("TopLeft", multi, -2, 6.5f);
-		wallManager.m_MultiSpawn_TopRight = Place("TopRight", multi, 2, 6.5f);
-		wallManager.m_MultiSpawn_RightTopGap = Place("RightTopGap", multi, 3, 6);
-		wallManager.m_MultiSpawn_LeftTopGap = Place("LeftTopGap", multi, -3, 6);
-		wallManager.m_Gravity_Top = Place("Top", wallManager.m_GravityWalls.transform, 0, 6);
+		wallManager.m_MultiSpawn_Left = Box("Left", multi, -4.18f, -27.5f, 1, 35, 0);
+		wallManager.m_MultiSpawn_LeftTopGap = Box("LeftTopGap", multi, -4.18f, -2.4f, 1, 12, 0);
+		wallManager.m_MultiSpawn_LeftTop = Slab("LeftTop", multi, -6.6f, -9.7f, -3.68f, -10.5f);
+		wallManager.m_MultiSpawn_TopLeft = Box("TopLeft", multi, -7.1f, -4.4f, 1, 10, 0);
+		wallManager.m_MultiSpawn_SpawnLeft = Place("SpawnLeft", multi, -3.2f, -9.4f);
+		wallManager.m_MultiSpawn_Right = Box("Right", multi, 4.18f, -25, 1, 40, 0);
+		wallManager.m_MultiSpawn_TopRight = Box("TopRight", multi, -1.05f, -8.3f, 7.3f, 1, 0);
+		wallManager.m_MultiSpawn_RightTopGap = Box("RightTopGap", multi, 6.85f, -8.3f, 6.3f, 1, 0);
+		wallManager.m_MultiSpawn_RightTop = Box("RightTop", multi, 2.1f, -2.9f, 1, 9.8f, 0);
+		wallManager.m_MultiSpawn_SpawnRight = Place("SpawnRight", multi, 3.15f, -7.3f);
+		// gravity: a closed box; AdjustGravityWall sets the top to about y 5.18 of the walls, just over row 11
+		Transform gravity = wallManager.m_GravityWalls.transform;
+		gravity.localPosition = new Vector3(0, -13.48f, 0);
+		Box("Left", gravity, -4.18f, -10, 1, 40, 0);
+		Box("Right", gravity, 4.18f, -10, 1, 40, 0);
+		wallManager.m_Gravity_Top = Box("Top", gravity, 0, 6, 9.4f, 1, 0);
 
 		GameObject sceneRoot = Make("BallGameScene", null, 11);
 		sceneRoot.tag = "BallGameSceneRoot";
 		BallGameSceneManager scene = sceneRoot.AddComponent<BallGameSceneManager>();
 		sceneRoot.AddComponent<BallSaveManager>();
 		scene.Spawn = Make("Spawn", sceneRoot, 11).AddComponent<BallGameSpawn>();
-		scene.IceAnchor = new Transform[] { Place("IceAnchor0", sceneRoot.transform, -3.15f, -5.2f), Place("IceAnchor1", sceneRoot.transform, -2.1f, -4.16f) };
+		scene.IceAnchor = new Transform[] { Place("IceAnchor0", sceneRoot.transform, -3.15f, -19.8f), Place("IceAnchor1", sceneRoot.transform, -2.1f, -18.76f) };
 		scene.IceRoot = Make("IceRoot", sceneRoot, 11);
 		scene.GuideHand = Make("GuideHand", sceneRoot, 11);
 		scene.GuideHand.SetActive(false);
@@ -98,7 +117,7 @@ public static class Player
 		scene.RecycleEffectRoot = Make("RecycleEffectRoot", sceneRoot, 11).transform;
 		scene.EffectRoot = Make("EffectRoot", sceneRoot, 11).transform;
 		GameObject bottom = Make("Bottom", sceneRoot, 11);
-		bottom.transform.localPosition = new Vector3(0, -12, 0);
+		bottom.transform.localPosition = new Vector3(0, -20.8f, 0);
 		bottom.AddComponent<BoxCollider>().size = new Vector3(20, 1, 1);
 		bottom.AddComponent<BottomTrigger>();
 
@@ -123,6 +142,22 @@ public static class Player
 		GameObject go = Make(name, parent.gameObject, parent.gameObject.layer);
 		go.transform.localPosition = new Vector3(x, y, 0);
 		return go.transform;
+	}
+
+	// A solid box of that centre, width, height and angle about z (degrees).
+	static Transform Box(string name, Transform parent, float x, float y, float width, float height, float angle)
+	{
+		Transform t = Place(name, parent, x, y);
+		t.eulerAngles = new Vector3(0, 0, angle);
+		t.gameObject.AddComponent<BoxCollider>().size = new Vector3(width, height, 1);
+		return t;
+	}
+
+	// A solid box one unit thick along the line from (x1, y1) to (x2, y2).
+	static Transform Slab(string name, Transform parent, float x1, float y1, float x2, float y2)
+	{
+		float dx = x2 - x1, dy = y2 - y1;
+		return Box(name, parent, (x1 + x2) / 2, (y1 + y2) / 2, (float)Math.Sqrt(dx * dx + dy * dy), 1, (float)(Math.Atan2(dy, dx) * 180 / Math.PI));
 	}
 
 	/// <summary>Runs one command of the player; returns what it prints.</summary>

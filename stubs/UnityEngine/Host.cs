@@ -84,11 +84,12 @@ namespace UnityEngine
 			s_MouseDown = s_MouseHeld = s_MouseUp = false;
 			s_Keys.Clear();
 			Physics.gravity = new Vector3(0, -9.81f, 0);
+			Physics.Reset();
 			s_QuitRequested = false;
 			PlayerPrefs.s_Values = null;
 		}
 
-		/// <summary>One frame of 1/30 s: Starts, Update, coroutines, end-of-frame coroutines, destroys; then time advances and one-frame input is cleared.</summary>
+		/// <summary>One frame of 1/30 s: Starts, physics, Update, coroutines, end-of-frame coroutines, destroys; then time advances and one-frame input is cleared.</summary>
 		public static void Frame()
 		{
 			s_InFrame = true;
@@ -113,6 +114,7 @@ namespace UnityEngine
 							((MonoBehaviour)c).StartCoroutine((IEnumerator)result);
 					}
 				}
+				Run(() => Physics.Step(1 / 30f));
 				foreach (Component c in s_Components.ToArray())
 				{
 					if (c.m_Started && Live(c))

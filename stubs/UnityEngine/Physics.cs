@@ -1,6 +1,13 @@
-// Stand-in for Unity's engine: colliders, Rigidbody, Collision and Physics queries (2-D shapes in x, y; no simulation).
+// Stand-in for Unity's engine: colliders, Rigidbody, Collision and Physics (2-D shapes in x, y).
+// Each frame every active body (a Rigidbody with an enabled SphereCollider on its object) moves under Physics.gravity
+// and its velocity, then is pushed out of the other bodies (half each) and out of the solid colliders (enabled, no Rigidbody on their object, not isTrigger), in a few small steps, losing the
+// part of its velocity that goes into what it touches (or keeping only the way it went, when that is slower), so bodies
+// slide into a pile and come to rest. There is no bounce,
+// friction, rotation or z; touching bodies and solids get OnCollisionEnter once, then OnCollisionStay each frame
+// (no OnCollisionExit). Triggers take no part; trigger messages come only from code that sends them.
 using System;
 using System.Collections.Generic;
+using V2 = System.Numerics.Vector2;
 
 namespace UnityEngine
 {
@@ -8,6 +15,7 @@ namespace UnityEngine
 	{
 		[SerializeField]
 		bool m_Enabled = true;
+		public bool isTrigger;
 
 		public bool enabled
 		{
@@ -58,7 +66,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Collision messages come only from code that sends them (the host or tests build one for a collider).</summary>
 	public class Collision
 	{
 		readonly Collider m_Collider;
@@ -84,7 +91,7 @@ namespace UnityEngine
 		VelocityChange = 2
 	}
 
-	/// <summary>Stores what it is given; nothing moves.</summary>
+	/// <summary>A body that Physics moves each frame when its object has an enabled SphereCollider.</summary>
 	public class Rigidbody : Component
 	{
 		public float mass = 1;
@@ -140,6 +147,180 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+		const int Steps = 4, Rounds = 4;
+		static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+
+		class Body
+		{
+			public Rigidbody rigidbody;
+			public Collider collider;
+			public V2 p, start, before, v;
+			public float r;
+		}
+
+		class Solid
+		{
+			public Collider collider;
+			public V2 centre, half;
+			public float radius, reach;
+			public double angle;
+		}
+
+		/// <summary>One frame of the simulation (called by the host before Update), then the collision messages.</summary>
+		internal static void Step(float dt)
+		{
+			List<Body> bodies = new List<Body>();
+			List<Solid> solids = new List<Solid>();
+			foreach (Collider c in Colliders(-1))
+			{
+				Vector2 centre, half;
+				float r;
+				double angle;
+				if (c.isTrigger || !c.Shape(out centre, out half, out r, out angle))
+					continue;
+				Rigidbody rb = c.GetComponent<Rigidbody>();
+				if (rb == null)
+					solids.Add(new Solid { collider = c, centre = new V2(centre.x, centre.y), half = new V2(half.x, half.y), radius = r, angle = angle, reach = r >= 0 ? r : (float)Math.Sqrt(half.x * half.x + half.y * half.y) });
+				else if (c is SphereCollider)
+					bodies.Add(new Body { rigidbody = rb, collider = c, p = new V2(centre.x, centre.y), start = new V2(centre.x, centre.y), v = new V2(rb.velocity.x, rb.velocity.y), r = r });
+			}
+			bodies.Sort((a, b) => a.p.Y.CompareTo(b.p.Y));
+			float h = dt / Steps;
+			V2 g = new V2(gravity.x, gravity.y);
+			HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+			for (int step = 0; step < Steps; step++)
+			{
+				foreach (Body b in bodies)
+				{
+					b.before = b.p;
+					b.v += g * h;
+					b.p += b.v * h;
+				}
+				for (int round = 0; round < Rounds; round++)
+				{
+					for (int i = 0; i < bodies.Count; i++)
+					{
+						Body a = bodies[i];
+						for (int j = i + 1; j < bodies.Count; j++)
+							Separate(a, bodies[j], i, j, round == 0 ? touching : null);
+						foreach (Solid s in solids)
+							PushOut(a, s, round == 0 ? touching : null);
+					}
+				}
+				foreach (Body b in bodies)
+				{
+					V2 moved = (b.p - b.before) / h;  // the way it went, if slower than its velocity after the contacts and not back
+					if (moved.LengthSquared() < b.v.LengthSquared() && V2.Dot(moved, b.v) >= 0)
+						b.v = moved;
+				}
+			}
+			foreach (Body b in bodies)
+			{
+				b.rigidbody.velocity = new Vector3(b.v.X, b.v.Y, b.rigidbody.velocity.z);
+				V2 moved = b.p - b.start;
+				b.collider.transform.position += new Vector3(moved.X, moved.Y, 0);
+			}
+			HashSet<(Collider, Collider)> before = s_Touching;
+			s_Touching = touching;
+			foreach ((Collider a, Collider b) in touching)
+			{
+				string message = before.Contains((a, b)) ? "OnCollisionStay" : "OnCollisionEnter";
+				Tell(a, b, message);
+				Tell(b, a, message);
+			}
+		}
+
+		internal static void Reset()
+		{
+			s_Touching = new HashSet<(Collider, Collider)>();
+		}
+
+		// Sends the message with a Collision of the other collider to the scripts on the collider's object.
+		static void Tell(Collider to, Collider other, string message)
+		{
+			if (to.m_Destroyed || other.m_Destroyed)
+				return;
+			foreach (Component c in to.gameObject.m_Components.ToArray())
+			{
+				if (c is MonoBehaviour && !c.m_Destroyed)
+					Host.Send(c, message, new Collision(other));
+			}
+		}
+
+		// Moves two overlapping bodies apart, half each.
+		static void Separate(Body a, Body b, int i, int j, HashSet<(Collider, Collider)> touching)
+		{
+			V2 d = b.p - a.p;
+			float reach = a.r + b.r, dist = d.Length();
+			if (Math.Abs(d.X) >= reach || Math.Abs(d.Y) >= reach || dist >= reach)
+				return;
+			if (touching != null)
+				touching.Add((a.collider, b.collider));
+			if (dist < 1e-5f)
+			{
+				double turn = (i * 7 + j * 13) % 360 * Math.PI / 180;  // bodies on one point part in a fixed direction of their own
+				d = new V2((float)Math.Cos(turn), (float)Math.Sin(turn)) * 1e-5f;
+				dist = 1e-5f;
+			}
+			V2 n = d / dist, push = n * ((reach - dist) / 2);
+			a.p -= push;
+			b.p += push;
+			float closing = V2.Dot(b.v - a.v, n) / 2;  // they stop moving towards each other
+			if (closing < 0)
+			{
+				a.v += n * closing;
+				b.v -= n * closing;
+			}
+		}
+
+		// Moves a body out of a solid collider along the shortest way.
+		static void PushOut(Body a, Solid s, HashSet<(Collider, Collider)> touching)
+		{
+			float reach = a.r + s.reach;
+			if (Math.Abs(a.p.X - s.centre.X) >= reach || Math.Abs(a.p.Y - s.centre.Y) >= reach)
+				return;
+			V2 local = Turn(a.p - s.centre, -s.angle), outward;
+			float depth;
+			if (s.radius >= 0)
+			{
+				float dist = local.Length();
+				depth = a.r + s.radius - dist;
+				outward = dist < 1e-5f ? new V2(0, 1) : local / dist;
+			}
+			else
+			{
+				V2 q = new V2(Math.Max(-s.half.X, Math.Min(s.half.X, local.X)), Math.Max(-s.half.Y, Math.Min(s.half.Y, local.Y)));
+				V2 d = local - q;
+				float dist = d.Length();
+				if (dist > 1e-5f)
+				{
+					depth = a.r - dist;
+					outward = d / dist;
+				}
+				else
+				{
+					float dx = s.half.X - Math.Abs(local.X), dy = s.half.Y - Math.Abs(local.Y);  // inside: out by the nearer side
+					outward = dx < dy ? new V2(local.X < 0 ? -1 : 1, 0) : new V2(0, local.Y < 0 ? -1 : 1);
+					depth = a.r + Math.Min(dx, dy);
+				}
+			}
+			if (depth <= 0)
+				return;
+			if (touching != null)
+				touching.Add((a.collider, s.collider));
+			V2 n = Turn(outward, s.angle);
+			a.p += n * depth;
+			float into = V2.Dot(a.v, n);  // it stops moving into the solid
+			if (into < 0)
+				a.v -= n * into;
+		}
+
+		static V2 Turn(V2 v, double angle)
+		{
+			double c = Math.Cos(angle), s = Math.Sin(angle);
+			return new V2((float)(v.X * c - v.Y * s), (float)(v.X * s + v.Y * c));
+		}
 
 		/// <summary>The collider containing the ray origin's x, y that is nearest in z (the distance is not used).</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)

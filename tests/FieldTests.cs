@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Linq;
+using BallGame;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Balls fall from the spawn into the field and come to rest there, as the game's rules expect of the engine.</summary>
+public class FieldTests
+{
+	static List<BallObjectBase> Balls()
+	{
+		return new List<BallObjectBase>(BallGameManager.Instance.mBallGameSceneManager.Spawn.GetComponentsInChildren<BallObjectBase>());
+	}
+
+	static void AssertInField(List<BallObjectBase> balls)
+	{
+		Assert.All(balls, b => Assert.True(Mathf.Abs(b.transform.position.x) < 4 && b.transform.position.y < BallGameDefine.BallOut_Top_Y, b.name + " at " + b.transform.position));
+	}
+
+	[Fact]
+	public void SpawnedBallsFallIntoAPileInTheField()
+	{
+		Play.Enter(2);
+		Host.Wait(3);
+		List<BallObjectBase> balls = Balls();
+		Assert.Equal(50, balls.Count);
+		AssertInField(balls);
+		Assert.True(balls.Min(b => b.transform.position.y) < BallGameDefine.AutoSaveStartY);
+		for (int i = 0; i < balls.Count; i++)
+			for (int j = i + 1; j < balls.Count; j++)
+				Assert.True(Vector2.Distance(balls[i].transform.position, balls[j].transform.position) > 0.9f);
+	}
+
+	[Fact]
+	public void TheHintMarksASettledGroupAndALinkedOneIsRefilledFromTheSpawn()
+	{
+		Play.Enter(2);
+		Host.Wait(3);
+		List<int> before = Balls().ConvertAll(b => b.Uni_ID);
+		List<BallObjectBase> marked = null;
+		for (int frame = 0; frame < 150 && (marked == null || marked.Count == 0); frame++)
+		{
+			Host.Frame();
+			marked = Balls().FindAll(b => b.m_Struct.m_EffectRoot.FindChild("TipsEffect") != null);
+		}
+		Assert.Equal(3, marked.Count);
+		Assert.Equal(before, Balls().ConvertAll(b => b.Uni_ID));
+		Assert.Null(GameObject.Find("UI Root/Windows/GameWindow(Clone)/NoCanSavedHint"));
+
+		BallObjectBase centre = marked.Find(b => marked.All(o => Vector2.Distance(o.transform.position, b.transform.position) < 1.2f));
+		marked.Remove(centre);
+		Play.Link(marked[0], centre, marked[1]);
+		Host.Wait(4);
+		List<BallObjectBase> balls = Balls();
+		Assert.Equal(50, balls.Count);
+		Assert.Equal(3, balls.Count(b => !before.Contains(b.Uni_ID)));
+		AssertInField(balls);
+	}
+
+	[Fact]
+	public void AGlassBallFallsToTheBottomThroughTheClearedBallsAndCountsForTheGoal()
+	{
+		Play.Enter(7);
+		Host.Wait(5);
+		List<BallObjectBase> glass = Balls().FindAll(b => b is GlassBall);
+		Assert.Equal(2, glass.Count);
+		Assert.All(glass, g => Assert.True(g.transform.position.y > BallGameDefine.AutoSaveStartY));
+		Assert.Equal("0/6", GameObject.Find("UI Root/Windows/GameWindow(Clone)/TopBar/Score").GetComponent<UILabel>().text);
+		Play.ClearField(typeof(GeneralBall));
+		Host.Wait(2);
+		Assert.Empty(Balls().FindAll(b => b is GlassBall));
+		Assert.Equal("2/6", GameObject.Find("UI Root/Windows/GameWindow(Clone)/TopBar/Score").GetComponent<UILabel>().text);
+	}
+}
