@@ -37,19 +37,12 @@ public class FieldTests
 		Play.Enter(2);
 		Host.Wait(3);
 		List<int> before = Balls().ConvertAll(b => b.Uni_ID);
-		List<BallObjectBase> marked = null;
-		for (int frame = 0; frame < 150 && (marked == null || marked.Count == 0); frame++)
-		{
-			Host.Frame();
-			marked = Balls().FindAll(b => b.m_Struct.m_EffectRoot.FindChild("TipsEffect") != null);
-		}
+		List<BallObjectBase> marked = Play.Hinted();
 		Assert.Equal(3, marked.Count);
 		Assert.Equal(before, Balls().ConvertAll(b => b.Uni_ID));
 		Assert.Null(GameObject.Find("UI Root/Windows/GameWindow(Clone)/NoCanSavedHint"));
 
-		BallObjectBase centre = marked.Find(b => marked.All(o => Vector2.Distance(o.transform.position, b.transform.position) < 1.2f));
-		marked.Remove(centre);
-		Play.Link(marked[0], centre, marked[1]);
+		Play.Link(marked.ToArray());
 		Host.Wait(4);
 		List<BallObjectBase> balls = Balls();
 		Assert.Equal(50, balls.Count);
@@ -66,8 +59,12 @@ public class FieldTests
 		Assert.Equal(2, glass.Count);
 		Assert.All(glass, g => Assert.True(g.transform.position.y > BallGameDefine.AutoSaveStartY));
 		Assert.Equal("0/6", GameObject.Find("UI Root/Windows/GameWindow(Clone)/TopBar/Score").GetComponent<UILabel>().text);
-		Play.ClearField(typeof(GeneralBall));
-		Host.Wait(2);
+		// the balls under them are cleared (again, if the refill falls in first) until both reach the bottom
+		for (int i = 0; i < 6 && Balls().Exists(b => b is GlassBall); i++)
+		{
+			Play.ClearField(typeof(GeneralBall));
+			Host.Wait(0.5f);
+		}
 		Assert.Empty(Balls().FindAll(b => b is GlassBall));
 		Assert.Equal("2/6", GameObject.Find("UI Root/Windows/GameWindow(Clone)/TopBar/Score").GetComponent<UILabel>().text);
 	}

@@ -1,4 +1,3 @@
-using System.Globalization;
 using BallGame;
 using UnityEngine;
 using Xunit;
@@ -30,13 +29,7 @@ public class GuideTests
 	/// <summary>Presses the first ball, drags over the others, releases, and waits for the board to settle.</summary>
 	static void Link(params int[] balls)
 	{
-		MoveRefillAway();
-		for (int i = 0; i < balls.Length; i++)
-		{
-			Vector3 p = Ball(balls[i]).position;
-			Player.Command(string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", i == 0 ? "press" : "move", p.x, p.y));
-		}
-		Player.Command("release");
+		Play.Link(System.Array.ConvertAll(balls, b => Ball(b).GetComponent<BallObjectBase>()));
 		Player.Command("wait 4");
 	}
 
@@ -50,15 +43,6 @@ public class GuideTests
 		Link(25);
 		Play.Click(Guide + "ShowType2");
 		Player.Command("wait 2");
-	}
-
-	/// <summary>Moves the refill (dropped at random places, where it stays) off the field so the table's balls can be linked.</summary>
-	static void MoveRefillAway()
-	{
-		Transform spawn = BallGameManager.Instance.mBallGameSceneManager.Spawn.transform;
-		for (int i = 0; i < spawn.childCount; i++)
-			if (int.Parse(spawn.GetChild(i).name) > 50)
-				spawn.GetChild(i).position = new Vector3(20 + 2 * i, 20, 0);
 	}
 
 	static bool Lit(int name)
@@ -115,9 +99,11 @@ public class GuideTests
 		Assert.Contains(Window + "TopBar/1/Add sprite=prop_add [tap]", screen);
 		Assert.Equal(50, BallGameManager.Instance.DataPool.GetBallInSpawnByType<GeneralBall>(typeof(GeneralBall)).Count);
 
-		Link(15, 16, 17);
-		Link(29, 30, 31);
-		Link(36, 37, 38);
+		for (int i = 0; i < 3; i++)
+		{
+			Play.Link(Play.Hinted().ToArray());
+			Player.Command("wait 1");
+		}
 		Player.Command("wait 6");
 		Assert.Contains("ClearingWidget(Clone)/WinTable/RetryBtn", Play.Screen());
 	}
@@ -129,8 +115,9 @@ public class GuideTests
 		PlayGuide();
 		BallGameData data = BallGameManager.Instance.DataPool;
 		data.ExtraTimes = data.Times + 1 - data.TotalTimes;
-		Ball(25).position = new Vector3(6, 6, 0);
-		Link(15, 16, 17);
+		Play.ClearField(typeof(CrossBall));
+		Play.Link(Play.Hinted().ToArray());
+		Player.Command("wait 4");
 		Play.Click(Window + "ResultRoot/ClearingWidget(Clone)/LoseBox/CancelBtn");
 		Player.Command("wait 3");
 		Play.Click(Window + "ResultRoot/ClearingWidget(Clone)/LoseAnim/FailureRetryBtn");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -82,6 +83,29 @@ public static class Play
 		foreach (BallObjectBase ball in BallGameManager.Instance.mBallGameSceneManager.Spawn.GetComponentsInChildren<BallObjectBase>())
 			if (kinds.Length == 0 || Array.IndexOf(kinds, ball.GetType()) >= 0)
 				BallGameManager.Instance.BallRecycle.RecycleBall(ball.gameObject);
+	}
+
+	/// <summary>Runs frames (up to five seconds) until the game's idle hint marks a group; returns it in an order that links (empty if none).</summary>
+	public static List<BallObjectBase> Hinted()
+	{
+		List<BallObjectBase> marked = new List<BallObjectBase>();
+		for (int frame = 0; frame < 150 && marked.Count == 0; frame++)
+		{
+			Host.Frame();
+			foreach (BallObjectBase ball in BallGameManager.Instance.mBallGameSceneManager.Spawn.GetComponentsInChildren<BallObjectBase>())
+				if (ball.m_Struct.m_EffectRoot.FindChild("TipsEffect") != null)
+					marked.Add(ball);
+		}
+		// the hint marks a ball and two of its neighbours: that ball goes in the middle
+		marked.Sort((a, b) => Near(a, marked).CompareTo(Near(b, marked)));
+		if (marked.Count == 3)
+			marked.Reverse(0, 2);
+		return marked;
+	}
+
+	static int Near(BallObjectBase ball, List<BallObjectBase> group)
+	{
+		return -group.FindAll(o => Vector2.Distance(o.transform.position, ball.transform.position) < 1.2f).Count;
 	}
 
 	/// <summary>Presses the first ball where it lies now, moves over the others, releases.</summary>
