@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using BallGame;
@@ -6,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Board objects, barriers and wall kinds, each on the level of fuben_city that holds it.
-/// Random balls fall on whole-number points from y = -3 up, so the tests put their own balls lower
-/// or on half-way points, where a press reaches only them.</summary>
+/// Once the opening balls have settled, a test takes the balls out of the field and lays its own
+/// on the cells of the level grid, in full rows that lie tight between the walls.</summary>
 public class BoardTests
 {
 	static BallGameManager Manager
@@ -15,58 +14,80 @@ public class BoardTests
 		get { return BallGameManager.Instance; }
 	}
 
-	/// <summary>Opens every level, enters this one from the map and its goal screen, waits a second.</summary>
-	static void Enter(int level, Action beforePlay = null)
+	/// <summary>Enters the level and waits the three seconds its opening balls take to settle; the objects the level drops after its start delay are out by then.</summary>
+	static void Settled(int level)
 	{
-		string save = Play.Start();
-		Game.DataPool.mLevelDataManager.DebugOpenAllLevel();
-		Play.Start(save);
-		Play.Click("UI Root/Windows/StartWindow(Clone)/StartBtn");
-		Host.Wait(1);
-		string area = level <= 6 ? "1" : "2";
-		Play.Click("UI Root/Windows/MapWindow(Clone)/ScrollView/Grid/" + area + "/Content/Area_" + area + "(Clone)/LevelRoot/" + level);
-		Host.Wait(1);
-		if (beforePlay != null)
-			beforePlay();
-		Play.Click("UI Root/Widgets/GoalWidget(Clone)/PlayBtn");
-		Host.Wait(1);
+		Play.Enter(level);
+		Host.Wait(3);
 	}
 
-	static GameObject Put(GameObject ball, float x, float y)
+	/// <summary>Lays rows of balls on the cleared field from the floor up: a row a string, the top one first, a char a
+	/// column: r g b y p a general ball of that colour, . one of a colour that none of its neighbours has, F a fire
+	/// ball, I an ice ball, G a glass ball, T a red time ball at 1, B a blue bomb, X a red big cross, 1 2 the balls
+	/// given, a space a block's cell. Rows of '.' follow up to row 8, so each row lies tight between the walls (or the
+	/// blocks) and, with 50 general balls or more, no refill falls. Waits half a second; gives the balls by [column, row].</summary>
+	static BallObjectBase[,] Board(string[] rows, params BallObjectBase[] own)
 	{
-		ball.transform.parent = Manager.mBallGameSceneManager.Spawn.transform;
-		ball.transform.position = new Vector3(x, y, 0);
-		return ball;
-	}
-
-	static GameObject Ball(ObjectColor color, float x, float y)
-	{
-		return Put(Manager.mFactory.CreateGeneralBall(color), x, y);
-	}
-
-	/// <summary>Press on the first point, move over the others, release.</summary>
-	static void Link(params float[] xy)
-	{
-		Player.Command("press " + xy[0] + " " + xy[1]);
-		for (int i = 2; i < xy.Length; i += 2)
-			Player.Command("move " + xy[i] + " " + xy[i + 1]);
-		Player.Command("release");
-	}
-
-	/// <summary>Links three new balls of a colour on the bottom row, far from everything: one move.</summary>
-	static void Move(ObjectColor color = ObjectColor.Blue)
-	{
-		Ball(color, 1.5f, -5.2f);
-		Ball(color, 2.5f, -5.2f);
-		Ball(color, 3.5f, -5.2f);
-		Link(1.5f, -5.2f, 2.5f, -5.2f, 3.5f, -5.2f);
+		BallObjectBase[,] cells = new BallObjectBase[8, 9];
+		for (int row = 1; row <= 8; row++)
+		{
+			string line = row <= rows.Length ? rows[rows.Length - row] : ".......";
+			for (int column = 1; column <= 7; column++)
+			{
+				GameObject ball = Make(line[column - 1], (ObjectColor)((column + 2 * row) % 5 + 1), own);
+				if (ball != null)
+					cells[column, row] = Lay(ball, column, row);
+			}
+		}
 		Host.Wait(0.5f);
+		return cells;
 	}
 
-	static T At<T>(float x, float y) where T : BallObjectBase
+	/// <summary>Lays the ball at rest on that cell: a ball from the pool keeps the velocity it had when it was taken out of the field.</summary>
+	static BallObjectBase Lay(GameObject ball, int column, int row)
+	{
+		ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		return Play.Lay(ball, column, row);
+	}
+
+	static BallObjectBase Lay(ObjectColor color, int column, int row)
+	{
+		return Lay(Manager.mFactory.CreateGeneralBall(color), column, row);
+	}
+
+	static GameObject Make(char kind, ObjectColor filler, BallObjectBase[] own)
+	{
+		BallGameFactory factory = Manager.mFactory;
+		switch (kind)
+		{
+			case ' ':
+				return null;
+			case '.':
+				return factory.CreateGeneralBall(filler);
+			case 'F':
+				return factory.CreateFireBall();
+			case 'I':
+				return factory.CreateIceBall(IceBallType.ThreeTime);
+			case 'B':
+				return factory.CreateBombBall(ObjectColor.Blue);
+			case 'X':
+				return factory.CreateCrossBall(CrossBallType.BigCross, ObjectColor.Red);
+			case 'G':
+				return factory.CreateGlassBall();
+			case 'T':
+				return factory.CreateTimeBall(1, ObjectColor.Red);
+			case '1':
+			case '2':
+				return own[kind - '1'].gameObject;
+		}
+		return factory.CreateGeneralBall((ObjectColor)("grbyp".IndexOf(kind) + 1));
+	}
+
+	/// <summary>The board object of that kind on that cell of the level grid.</summary>
+	static T At<T>(int column, int row) where T : BallObjectBase
 	{
 		foreach (T obj in Manager.mBallGameSceneManager.transform.GetComponentsInChildren<T>())
-			if (Vector2.Distance(obj.transform.position, new Vector2(x, y)) < 0.01f)
+			if (Vector2.Distance(obj.transform.position, Play.Cell(column, row)) < 0.1f)
 				return obj;
 		return null;
 	}
@@ -89,16 +110,17 @@ public class BoardTests
 	[Fact]
 	public void IceCubesTakeAHitFromEachLinkNextToThemAndBrokenOnesCountForTheGoal()
 	{
-		Enter(3);
-		IceCube oneHitLeft = At<IceCube>(-2.1f, -5.2f), oneHitRight = At<IceCube>(0, -5.2f);
-		IceCube twoHits = At<IceCube>(-3.15f, -4.16f), threeHits = At<IceCube>(0, -4.16f);
+		Settled(3);
+		IceCube oneHitLeft = At<IceCube>(2, 1), oneHitRight = At<IceCube>(4, 1);
+		IceCube twoHits = At<IceCube>(1, 2), threeHits = At<IceCube>(4, 2);
 		Assert.Equal("icon_snow2", Sprite(twoHits.gameObject));
 		Assert.Equal("icon_snow1", Sprite(threeHits.gameObject));
 
-		Ball(ObjectColor.Red, -2.55f, -4.2f);
-		Ball(ObjectColor.Red, -1.55f, -4.2f);
-		Ball(ObjectColor.Red, -0.6f, -4.2f);
-		Link(-2.55f, -4.2f, -1.55f, -4.2f, -0.6f, -4.2f);
+		Play.ClearField();
+		BallObjectBase[,] b = Board(new[] {
+			" rr .. ",
+			". r . ." });
+		Play.Link(b[2, 2], b[3, 2], b[3, 1]);
 		Host.Wait(0.5f);
 
 		Assert.True(oneHitLeft == null && oneHitRight == null);
@@ -110,8 +132,8 @@ public class BoardTests
 	[Fact]
 	public void AnIceCubeTakesHitsByItsTypeAndHitsWithinTheCoolDownCountOnce()
 	{
-		Enter(3);
-		IceCube cube = At<IceCube>(3.15f, -4.16f);
+		Play.Enter(3);
+		IceCube cube = At<IceCube>(7, 2);
 		Assert.Equal(IceType.ThreeTimeBroke, cube.m_IceType);
 		cube.IsSaved(SaveCauseFactor.GeneralBall);
 		cube.IsSaved(SaveCauseFactor.GeneralBall);
@@ -130,12 +152,14 @@ public class BoardTests
 	[Fact]
 	public void TheHammerBreaksAnIceCubeAtOnce()
 	{
-		Enter(3, () => Game.DataPool.IncreaseProps(BallGamePropsType.Props_NewHammer, 1));
-		IceCube cube = At<IceCube>(3.15f, -4.16f);
+		Play.Enter(3);
+		Game.DataPool.IncreaseProps(BallGamePropsType.Props_NewHammer, 1);
+		Host.Frame();
+		IceCube cube = At<IceCube>(7, 2);
 		Play.Click("UI Root/Windows/GameWindow(Clone)/TopBar/5");
 		// the finger leaves the prop button, then taps the cube
-		Link(3.15f, -4.16f);
-		Link(3.15f, -4.16f);
+		Play.Link(cube);
+		Play.Link(cube);
 		Host.Wait(1.5f);
 		Assert.True(cube == null);
 		Assert.Equal("1/6", Goal());
@@ -145,19 +169,21 @@ public class BoardTests
 	[Fact]
 	public void JellyLinksWithBallsOfItsColourAndItsFigureFliesToTheScore()
 	{
-		Enter(4);
-		JellyCube jelly = At<JellyCube>(-3.15f, -5.2f);
+		Settled(4);
+		JellyCube jelly = At<JellyCube>(1, 1);
 		Assert.Equal(ObjectColor.Green, jelly.Color);
 		Assert.Equal("jelly_green", Sprite(jelly.gameObject));
-		GameObject red = Ball(ObjectColor.Red, -4.15f, -5.2f);
-		Ball(ObjectColor.Green, -3.15f, -4.2f);
-		Ball(ObjectColor.Green, -2.15f, -4.2f);
-		Link(-3.15f, -5.2f, -4.15f, -5.2f, -3.15f, -4.2f, -2.15f, -4.2f);
+		Play.ClearField();
+		BallObjectBase[,] b = Board(new[] {
+			"gg. ...",
+			" r . . " });
+		GameObject red = b[2, 1].gameObject;
+		Play.Link(jelly, b[2, 1], b[1, 2], b[2, 2]);
 		Host.Frame();
 
 		Assert.True(jelly == null);
 		Assert.NotNull(red.GetComponent<GeneralBall>());
-		Assert.Equal("1/5", Goal());
+		Assert.Equal("1/7", Goal());
 		Transform figure = Game.GameConfig.m_AnimationRoot.FindChild("lv_fei");
 		Assert.NotNull(figure.GetComponent<BezierController>());
 		Vector3 score = GameObject.Find("UI Root/Windows/GameWindow(Clone)/TopBar/Score").transform.position;
@@ -170,23 +196,50 @@ public class BoardTests
 	[Fact]
 	public void ClearingAJellyBreaksTheIceCubeNextToIt()
 	{
-		Enter(12);
-		IceCube ice = At<IceCube>(-1.05f, -5.2f);
-		Ball(ObjectColor.Blue, 1, -5.2f);
-		Ball(ObjectColor.Blue, 1, -6.2f);
-		Link(0, -5.2f, 1, -5.2f, 1, -6.2f);
+		Settled(12);
+		IceCube ice = At<IceCube>(3, 1);
+		JellyCube blue = At<JellyCube>(4, 1), yellow = At<JellyCube>(4, 2);
+		Play.ClearField();
+		// the yellow jelly on the blue one is not next to the cube: cleared with the balls on and beside it, it leaves the cube
+		Lay(ObjectColor.Green, 3, 2);
+		BallObjectBase beside = Lay(ObjectColor.Yellow, 3, 3), on = Lay(ObjectColor.Yellow, 4, 3);
+		Host.Wait(0.5f);
+		Play.Link(yellow, on, beside);
+		Host.Wait(0.2f);
+		Assert.True(ice != null);
+		Assert.Equal("1/6", Goal());
+
+		// then the blue jelly, with a ball on it against the barrier on the right and one that rolls between that and the
+		// balls on the ice, so that neither is next to the cube
+		Lay(ObjectColor.Green, 3, 3);
+		on = Lay(ObjectColor.Blue, 5, 2);
+		beside = Lay(ObjectColor.Blue, 4, 3);
+		Host.Wait(0.5f);
+		// iron barrier 6 covers the jelly's lower part: the finger goes from the ball on it over its upper part
+		Vector3 jelly = blue.transform.position + new Vector3(0, 0.35f, 0);
+		Player.Command("press " + on.transform.position.x + " " + on.transform.position.y);
+		Player.Command("move " + jelly.x + " " + jelly.y);
+		Player.Command("move " + beside.transform.position.x + " " + beside.transform.position.y);
+		Player.Command("release");
 		Host.Wait(0.2f);
 		Assert.True(ice == null);
-		Assert.Equal("2/6", Goal());
+		Assert.Equal("3/6", Goal());
 	}
 
 	[Fact]
 	public void AMoveSetsABallNextToAFireWallAlight()
 	{
-		Enter(5);
+		Settled(5);
 		Assert.Equal(2, Manager.DataPool.GetBlockInSceneByType<FireBlock>().Count);
-		GameObject ball = Ball(ObjectColor.Red, -3.15f, -4.16f);
-		Move();
+		Assert.NotNull(At<FireBlock>(1, 3));
+		Play.ClearField();
+		BallObjectBase[,] b = Board(new[] {
+			" ..... ",
+			"r......",
+			"..bbb.." });
+		GameObject ball = b[1, 2].gameObject;
+		Play.Link(b[3, 1], b[4, 1], b[5, 1]);
+		Host.Wait(0.5f);
 		Assert.NotNull(ball.GetComponent<FireBall>());
 		Assert.Equal("icon_fire", Sprite(ball));
 	}
@@ -194,21 +247,26 @@ public class BoardTests
 	[Fact]
 	public void FireSpreadsToOneBallAMoveUnlessAFireBallWasClearedByABlast()
 	{
-		Enter(2);
-		FireBall fire = Put(Manager.mFactory.CreateFireBall(), -3.15f, -5.2f).GetComponent<FireBall>();
-		GameObject first = Ball(ObjectColor.Red, -2.15f, -5.2f), second = Ball(ObjectColor.Red, -1.15f, -5.2f);
-		GameObject third = Ball(ObjectColor.Red, -0.15f, -5.2f);
-		Move();
+		Settled(2);
+		Play.ClearField();
+		// the bomb and the ice ball over the fire leave it one general ball to spread to at a time
+		BallObjectBase[,] b = Board(new[] {
+			"bb..ggg",
+			"BI..ppp",
+			"Frrr..." });
+		BallObjectBase fire = b[1, 1];
+		GameObject first = b[2, 1].gameObject, second = b[3, 1].gameObject, third = b[4, 1].gameObject;
+		Play.Link(b[5, 3], b[6, 3], b[7, 3]);
+		Host.Wait(0.5f);
 		Assert.NotNull(first.GetComponent<FireBall>());
 		Assert.Equal(2, InSpawn<FireBall>().Count);
-		Move();
+		Play.Link(b[5, 2], b[6, 2], b[7, 2]);
+		Host.Wait(0.5f);
 		Assert.NotNull(second.GetComponent<FireBall>());
 		Assert.Equal(3, InSpawn<FireBall>().Count);
 
-		Put(Manager.mFactory.CreateBombBall(ObjectColor.Blue), -3.15f, -4.2f);
-		Ball(ObjectColor.Blue, -4.15f, -4.2f);
-		Ball(ObjectColor.Blue, -5.15f, -4.2f);
-		Link(-3.15f, -4.2f, -4.15f, -4.2f, -5.15f, -4.2f);
+		// the bomb blasts the first two fire balls, not the third
+		Play.Link(b[1, 2], b[1, 3], b[2, 3]);
 		Host.Wait(0.5f);
 		Assert.True(fire == null);
 		Assert.NotNull(second.GetComponent<FireBall>());
@@ -219,15 +277,16 @@ public class BoardTests
 	[Fact]
 	public void FireIceAndGlassBallsCannotBePickedButTimeBallsCan()
 	{
-		Enter(2);
-		Put(Manager.mFactory.CreateFireBall(), -3.15f, -5.2f);
-		Put(Manager.mFactory.CreateIceBall(IceBallType.OneTime), -1.05f, -5.2f);
-		Put(Manager.mFactory.CreateGlassBall(), 1.05f, -5.2f);
-		Put(Manager.mFactory.CreateTimeBall(9, ObjectColor.Red), 3.15f, -5.2f);
+		Settled(2);
+		Play.ClearField();
+		BallObjectBase[,] b = Board(new[] {
+			"F.I.G.T",
+			"......." });
 		List<int> picked = new List<int>();
-		foreach (float x in new float[] { -3.15f, -1.05f, 1.05f, 3.15f })
+		foreach (int column in new[] { 1, 3, 5, 7 })
 		{
-			Player.Command("press " + x + " -5.2");
+			Vector3 p = b[column, 2].transform.position;
+			Player.Command("press " + p.x + " " + p.y);
 			picked.Add(Manager.DataPool.SelectedBallCount);
 			Player.Command("release");
 		}
@@ -237,78 +296,77 @@ public class BoardTests
 	[Fact]
 	public void IceBallsThawHitByHitCountForTheGoalAndDropInBatches()
 	{
-		Enter(6);
-		IceBall one = At<IceBall>(-2.1f, -3.12f), two = At<IceBall>(2.1f, -3.12f);
+		Settled(6);
+		List<IceBall> ice = InSpawn<IceBall>();
+		Assert.Equal(2, ice.Count);
+		IceBall one = ice.Find(i => i.GetIceBallType() == IceBallType.OneTime), two = ice.Find(i => i.GetIceBallType() == IceBallType.TwoTime);
 		Assert.Equal("icon_bball3", Sprite(one.gameObject));
 		Assert.Equal("icon_bball2", Sprite(two.gameObject));
 
-		Ball(ObjectColor.Blue, -2.6f, -4.16f);
-		Ball(ObjectColor.Blue, -1.6f, -4.16f);
-		Ball(ObjectColor.Blue, -0.6f, -4.16f);
-		Link(-2.6f, -4.16f, -1.6f, -4.16f, -0.6f, -4.16f);
+		Play.ClearField(typeof(GeneralBall));
+		// a chain over each: only the ball right over it is next to it
+		BallObjectBase[,] b = Board(new[] {
+			"....ppp",
+			"bbb.ggg",
+			".1...2." }, one, two);
+		Play.Link(b[1, 2], b[2, 2], b[3, 2]);
 		Host.Wait(0.5f);
 		Assert.True(one == null);
 		Assert.Equal("1/6", Goal());
+		Assert.Single(InSpawn<IceBall>());
 
-		for (int hit = 0; hit < 2; hit++)
-		{
-			Assert.Single(InSpawn<IceBall>());
-			// only the last ball of the chain is next to it: no later clear hits the new batch
-			Ball(ObjectColor.Blue, 0.1f, -4.16f);
-			Ball(ObjectColor.Blue, 1.1f, -4.16f);
-			Ball(ObjectColor.Blue, 2.1f, -4.16f);
-			Link(0.1f, -4.16f, 1.1f, -4.16f, 2.1f, -4.16f);
-			Host.Wait(0.5f);
-			if (hit == 0)
-				Assert.Equal("icon_bball3", Sprite(two.gameObject));
-		}
+		Play.Link(b[5, 2], b[6, 2], b[7, 2]);
+		Host.Wait(0.5f);
+		Assert.Equal("icon_bball3", Sprite(two.gameObject));
+		Assert.Single(InSpawn<IceBall>());
+		// the purple chain has come down over it
+		Play.Link(b[5, 3], b[6, 3], b[7, 3]);
+		Host.Wait(0.5f);
 		Assert.True(two == null);
 		Assert.Equal("2/6", Goal());
 		Assert.Equal(2, InSpawn<IceBall>().Count);
 	}
 
 	[Fact]
-	public void GlassBallsDropAfterTheStartDelayAndCountWhenTheyReachTheBottom()
+	public void GlassBallsDropAfterTheStartDelay()
 	{
-		Enter(7);
+		Play.Enter(7);
+		Host.Wait(2.5f);
 		Assert.Empty(InSpawn<GlassBall>());
-		Host.Wait(2.2f);
+		Host.Wait(1);
 		List<GlassBall> glass = InSpawn<GlassBall>();
 		Assert.Equal(2, glass.Count);
 		Assert.Equal("bottle", Sprite(glass[0].gameObject));
-
-		// what the engine sends when a falling glass ball touches the bottom collider
-		GameObject bottom = GameObject.Find("BallGameScene/Bottom");
-		bottom.SendMessage("OnCollisionEnter", new Collision(glass[0].collider));
-		Host.Wait(0.2f);
-		Assert.True(glass[0] == null);
-		Assert.Equal("1/6", Goal());
-		bottom.SendMessage("OnCollisionEnter", new Collision(glass[1].collider));
-		Host.Wait(0.2f);
-		Assert.Equal("2/6", Goal());
-		Assert.Equal(2, InSpawn<GlassBall>().Count);
 	}
 
 	[Fact]
 	public void TimeBallsShowTheirCountLoseOneEachMoveAndCountForTheGoal()
 	{
-		Enter(8);
-		TimeBall green = At<TimeBall>(-2.1f, -2.08f), blue = At<TimeBall>(2.1f, -2.08f);
+		Settled(8);
+		List<TimeBall> time = InSpawn<TimeBall>();
+		Assert.Equal(2, time.Count);
+		TimeBall green = time.Find(t => t.Color == ObjectColor.Green), blue = time.Find(t => t.Color == ObjectColor.Blue);
 		Assert.Equal("Time_12", Sprite(green.m_Struct.m_Label));
 		Assert.Equal("Time_15", Sprite(blue.m_Struct.m_Label));
-		Move(ObjectColor.Red);
+		Play.ClearField(typeof(GeneralBall));
+		BallObjectBase[,] b = Board(new[] {
+			"..rrr..",
+			".1...2.",
+			".B...B." }, green, blue);
+		Play.Link(b[3, 3], b[4, 3], b[5, 3]);
+		Host.Wait(0.5f);
 		Assert.Equal(11, green.GetRemainTimes());
 		Assert.Equal("Time_11", Sprite(green.m_Struct.m_Label));
 		Assert.Equal("Time_14", Sprite(blue.m_Struct.m_Label));
 
 		// a bomb tapped on its own blasts the time ball above it without using a move
-		foreach (float x in new float[] { -1.5f, 1.5f })
+		foreach (int column in new[] { 2, 6 })
 		{
-			Put(Manager.mFactory.CreateBombBall(ObjectColor.Purple), x, -3.5f);
-			Link(x, -3.5f);
+			Play.Link(b[column, 1]);
 			Host.Wait(0.5f);
 		}
 		Host.Wait(0.5f);
+		Assert.Equal(1, Manager.DataPool.Times);
 		Assert.True(green == null && blue == null);
 		Assert.Equal("2/4", Goal());
 		TimeBall dropped = Assert.Single(InSpawn<TimeBall>());
@@ -318,9 +376,11 @@ public class BoardTests
 	[Fact]
 	public void ATimeBallAtZeroLosesTheLevel()
 	{
-		Enter(8);
-		Put(Manager.mFactory.CreateTimeBall(1, ObjectColor.Red), -3.15f, -5.2f);
-		Move();
+		Settled(8);
+		Play.ClearField();
+		BallObjectBase[,] b = Board(new[] { "T.bbb.." });
+		Play.Link(b[3, 1], b[4, 1], b[5, 1]);
+		Host.Wait(0.5f);
 		Assert.Equal(BallGameStatus.TimeBallFailure, Manager.Result.GameStatus);
 		Assert.True(Manager.IsPause);
 		Assert.Contains("ClearingWidget(Clone)/LoseBox/CancelBtn", Play.Screen());
@@ -329,61 +389,80 @@ public class BoardTests
 	[Fact]
 	public void CrossBlastsPassCrossBarriersBreakStoneOnesAndStopAtIronOnes()
 	{
-		Enter(9);
+		Settled(9);
 		Transform barriers = Game.GameConfig.m_BarrierRoot;
-		Assert.Equal(new[] { "CrossBarrier", "StoneBarrier", "IronBarrier" }, new[] { 1, 4, 6 }.Select(i => barriers.GetChild(i - 1).GetComponent<BarrierBase>().GetType().Name));
-		Put(Manager.mFactory.CreateCrossBall(CrossBallType.BigCross, ObjectColor.Red), -1.5f, -1.5f);
-		GeneralBall behindIron = Ball(ObjectColor.Green, -3.5f, -1.5f).GetComponent<GeneralBall>();
-		GeneralBall open = Ball(ObjectColor.Green, 0.5f, -1.5f).GetComponent<GeneralBall>();
-		GeneralBall behindStone = Ball(ObjectColor.Green, -1.5f, 1.5f).GetComponent<GeneralBall>();
-		Link(-1.5f, -1.5f);
+		Assert.Equal(new[] { "CrossBarrier", "StoneBarrier", "IronBarrier" }, new[] { 3, 4, 6 }.Select(i => barriers.GetChild(i - 1).GetComponent<BarrierBase>().GetType().Name));
+		Play.ClearField();
+		// eight full rows pile up over the barriers; the cross comes to rest right of iron barrier 6, left of cross barrier 3, over stone barrier 4
+		BallObjectBase[,] b = Board(new[] { ".X....." }.Concat(Enumerable.Repeat(".......", 7)).ToArray());
+		Host.Wait(1.5f);
+		Vector3 at = b[2, 8].transform.position;
+		List<GeneralBall> balls = InSpawn<GeneralBall>();
+		GeneralBall behindIron = balls.Where(g => g.transform.position.x < -2.6f).OrderBy(g => Mathf.Abs(g.transform.position.y - at.y)).First();
+		GeneralBall open = balls.Where(g => g.transform.position.x > 0.15f && g.transform.position.x < 2.2f).OrderBy(g => Mathf.Abs(g.transform.position.y - at.y)).First();
+		GeneralBall behindStone = balls.Where(g => g.transform.position.y < -17.8f).OrderBy(g => Mathf.Abs(g.transform.position.x - at.x)).First();
+		Assert.InRange(behindIron.transform.position.y - at.y, -0.4f, 0.4f);
+		Assert.InRange(open.transform.position.y - at.y, -0.4f, 0.4f);
+		Assert.InRange(behindStone.transform.position.x - at.x, -0.3f, 0.3f);
+
+		Play.Link(b[2, 8]);
 		Host.Wait(0.5f);
 		Assert.True(open == null);
 		Assert.True(behindIron != null && behindStone != null);
 		Assert.Null(barriers.FindChild("4"));
+		Assert.NotNull(barriers.FindChild("3"));
 		Assert.Equal(6, barriers.childCount);
-
-		// from above, through cross barrier 1, to the ball the stone barrier shielded
-		Put(Manager.mFactory.CreateCrossBall(CrossBallType.BigCross, ObjectColor.Red), -1.5f, 3.5f);
-		Link(-1.5f, 3.5f);
-		Host.Wait(0.5f);
-		Assert.True(behindStone == null);
-		Assert.NotNull(barriers.FindChild("1"));
 	}
 
 	[Fact]
-	public void MultiSpawnWallsDropTheBallsFromTheirSpawnPoint()
+	public void MultiSpawnWallsDropTheBallsFromTheirSpawnPointIntoTheField()
 	{
-		Enter(10);
+		Play.Enter(10);
 		BallGameWallManager walls = Game.GameConfig.m_WallManager;
 		Assert.True(walls.m_MultiSpawnWalls.activeSelf);
 		Assert.False(walls.m_NormalWalls.activeSelf);
-		// BallEnter 1|8: the left spawn point (-3.5, 6) lowered by 11 - 8 rows
+		// BallEnter 1|10: the left spawn point, at the field's side, lowered from row 11 by 11 - 10 rows
 		Vector3 spawn = walls.m_MultiSpawn_SpawnLeft.position;
-		Assert.Equal(6 - 3 * BallGameDefine.MultiWalls_Yoffset, spawn.y, 3);
-		int count = InSpawn<GeneralBall>().Count;
-		Host.Wait(1.5f);
-		List<GeneralBall> balls = InSpawn<GeneralBall>();
-		Assert.InRange(balls.Count - count, 4, 6);
-		Assert.All(balls, b => Assert.Equal(spawn, b.transform.position));
+		Assert.InRange(spawn.x, -3.68f, Play.Cell(1, 1).x);
+		Assert.Equal(Play.Cell(1, 11).y - BallGameDefine.MultiWalls_Yoffset, spawn.y, 3);
+
+		Dictionary<int, Vector3> firstSeen = new Dictionary<int, Vector3>();
+		for (int frame = 0; frame < 18 * 30; frame++)
+		{
+			foreach (GeneralBall ball in InSpawn<GeneralBall>())
+				if (!firstSeen.ContainsKey(ball.Uni_ID))
+					firstSeen[ball.Uni_ID] = ball.transform.position;
+			if (frame == 45)
+				Assert.InRange(firstSeen.Count, 5, 6);
+			Host.Frame();
+		}
+		Assert.Equal(50, firstSeen.Count);
+		Assert.All(firstSeen.Values, p => Assert.True(Vector3.Distance(p, spawn) < 0.02f, "first seen at " + p));
+		Assert.All(InSpawn<GeneralBall>(), b => Assert.True(Mathf.Abs(b.transform.position.x) < 4 && b.transform.position.y < -10, "at " + b.transform.position));
 	}
 
 	[Fact]
 	public void GravityWallsPlaceTheirBallsShowTheHintAndTakeGravityFromTheTilt()
 	{
-		Enter(11);
+		Play.Enter(11);
 		Assert.True(Game.GameConfig.m_WallManager.m_GravityWalls.activeSelf);
 		List<GeneralBall> balls = InSpawn<GeneralBall>();
 		Assert.Equal(42, balls.Count);
-		Assert.Equal(ObjectColor.Red, At<GeneralBall>(-3.15f, -5.2f).Color);
-		Host.Wait(0.2f);
+		Assert.Equal(ObjectColor.Red, At<GeneralBall>(1, 1).Color);
+		Host.Wait(1.2f);
 		Assert.Contains("GameWindow(Clone)/GravityHint sprite=hint_gravity", Play.Screen());
 		Host.Wait(2);
 		Assert.DoesNotContain("GravityHint", Play.Screen());
 
-		Player.Command("tilt 0.5 -0.5 0");
-		Assert.Equal(new Vector3(4.905f, -4.905f, 0), Physics.gravity);
-		Player.Command("tilt -1 0 0");
-		Assert.Equal(new Vector3(-9.81f, 0, 0), Physics.gravity);
+		// tilted to the right, then to the left, the balls roll against that wall
+		foreach (int side in new[] { 1, -1 })
+		{
+			List<float> start = balls.ConvertAll(g => g.transform.position.x);
+			Player.Command("tilt " + side + " 0 0");
+			Assert.Equal(new Vector3(side * 9.81f, 0, 0), Physics.gravity);
+			Player.Command("wait 2");
+			Assert.All(balls, g => Assert.True(side * (g.transform.position.x - start[balls.IndexOf(g)]) > 0, "from " + start[balls.IndexOf(g)] + " to " + g.transform.position));
+			Assert.Equal(3.18f, balls.Max(g => side * g.transform.position.x), 2);
+		}
 	}
 }

@@ -99,6 +99,9 @@ public class GuideTests
 		Assert.Contains(Window + "TopBar/1/Add sprite=prop_add [tap]", screen);
 		Assert.Equal(50, BallGameManager.Instance.DataPool.GetBallInSpawnByType<GeneralBall>(typeof(GeneralBall)).Count);
 
+		// cleared balls count towards the goal until nine are left for the three links
+		while (BallGameManager.Instance.DataPool.mTypeManager.GetRemainToKill() > 9)
+			BallGameManager.Instance.DataPool.OnGeneralBallSaved();
 		for (int i = 0; i < 3; i++)
 		{
 			Play.Link(Play.Hinted().ToArray());

@@ -175,9 +175,9 @@ public class MapTests
 		string screen = Play.Screen();
 		Assert.Contains(Goal + "Title text=\"第1关\"", screen);
 		Assert.Contains(Goal + "Aim1/Icon1 sprite=icon_ball", screen);
-		Assert.Contains(Goal + "AimLabel text=\"消除15个球\"", screen);
-		Assert.Contains(Goal + "Scores/Score1 text=\"15\"", screen);
-		Assert.Contains(Goal + "Scores/Score3 text=\"35\"", screen);
+		Assert.Contains(Goal + "AimLabel text=\"消除55个球\"", screen);
+		Assert.Contains(Goal + "Scores/Score1 text=\"55\"", screen);
+		Assert.Contains(Goal + "Scores/Score3 text=\"85\"", screen);
 		Assert.Contains(Goal + "Stars/Star2", screen);
 		Assert.DoesNotContain(Goal + "Stars/Star3", screen);
 		Play.Click(Goal + "CloseBtn");

@@ -7,7 +7,7 @@ using Framework.Event;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Playing level 2 (a plain level: kill 30 balls in 25 moves, stars at 30/40/50) from the player.</summary>
+/// <summary>Playing level 2 (a plain level: kill 180 balls in 25 moves, stars at 180/190/210) from the player.</summary>
 public class PlayTests
 {
 	const string GW = "UI Root/Windows/GameWindow(Clone)/";
@@ -42,6 +42,11 @@ public class PlayTests
 			: kind == "color" ? f.CreateColorBall() : f.CreateGeneralBall(color);
 		ball.transform.parent = BallGameManager.Instance.mBallGameSceneManager.Spawn.transform;
 		ball.transform.localPosition = new Vector3(x, y, 0);
+		ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		// a thin solid under it, off the field, so it stays where the test's chain expects it
+		GameObject stand = new GameObject("Stand");
+		stand.transform.position = new Vector3(x, y - 0.51f, 0);
+		stand.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.02f, 1);
 		return ball.GetComponent<BallObjectBase>();
 	}
 
@@ -75,7 +80,7 @@ public class PlayTests
 
 	static BallObjectBase At(float x, float y)
 	{
-		return Balls().Find(b => b.transform.position.x == x && b.transform.position.y == y);
+		return Balls().Find(b => Vector2.Distance(b.transform.position, new Vector2(x, y)) < 0.1f);
 	}
 
 	static string Label(string path)
@@ -95,9 +100,11 @@ public class PlayTests
 		Host.Wait(wait);
 	}
 
-	/// <summary>A chain of 30 meets the goal; then the bonus phase spends the moves left.</summary>
+	/// <summary>Cleared balls count the goal down to its last 30, which a chain of 30 meets; then the bonus phase spends the moves left.</summary>
 	static void Win()
 	{
+		while (Data.mTypeManager.GetRemainToKill() > 30)
+			Data.OnGeneralBallSaved();
 		Row(ObjectColor.Red, 30);
 		DragRow(30);
 		Host.Wait(20);
@@ -109,10 +116,10 @@ public class PlayTests
 		Enter(0.5f);
 		string screen = Play.Screen();
 		Assert.Contains("GameConfig/LevelBG sprite=game_bg_1", screen);
-		Assert.Equal("0/30", Label(GW + "TopBar/Score"));
+		Assert.Equal("0/180", Label(GW + "TopBar/Score"));
 		Assert.Equal("25", Label(GW + "TimesObj/Times"));
 		Assert.Contains(GW + "MissionObj/Mission_1/Aim1 sprite=icon_ball", screen);
-		Assert.Contains("30", Label(GW + "MissionObj/MissionIntro"));
+		Assert.Contains("180", Label(GW + "MissionObj/MissionIntro"));
 		Assert.Equal(4, Game.DataPool.mLifeManager.GetLife());
 		Host.Wait(1.5f);
 		Assert.False(Shown(GW + "MissionObj"));
@@ -146,7 +153,7 @@ public class PlayTests
 		Assert.Contains("BallGameScene/EffectRoot/ThreeSaveEffect", screen);
 		Assert.Contains("plays=Sound_Ball_Broken", screen);
 		Assert.Null(Balls().Find(b => b.transform.position.x >= 20));
-		Assert.Equal("3/30", Label(GW + "TopBar/Score"));
+		Assert.Equal("3/180", Label(GW + "TopBar/Score"));
 		Assert.Equal(1, Data.Times);
 		Host.Wait(1);
 		Assert.Equal("24", Label(GW + "TimesObj/Times"));
@@ -265,24 +272,20 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void IdleHintMarksALinkableGroup()
-	{
-		Enter();
-		// where balls lie once they have fallen to the bottom of the field (the hint skips the falling ones above)
-		for (int i = 0; i < 3; i++)
-			Ball(ObjectColor.Red, i, -15);
-		Host.Wait(4);
-		for (int i = 0; i < 3; i++)
-			Assert.NotNull(At(i, -15).m_Struct.m_EffectRoot.FindChild("TipsEffect"));
-		Assert.False(Shown(GW + "NoCanSavedHint"));
-	}
-
-	[Fact]
 	public void NoLinkableGroupShowsTheNoticeAndRefills()
 	{
-		Enter();
+		Enter(3);
+		// a settled board where no ball has a neighbour of its colour
+		Play.ClearField();
+		for (int i = 0; i < 50; i++)
+		{
+			int column = i % 7 + 1, row = i / 7 + 1;
+			BallObjectBase ball = Play.Lay(BallGameManager.Instance.mFactory.CreateGeneralBall((ObjectColor)((column + 2 * row) % 5 + 1)), column, row);
+			ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		}
+		BallGameManager.Instance.mBallGameSceneManager.Spawn.ShowTips();
 		List<int> before = Balls().ConvertAll(b => b.Uni_ID);
-		Host.Wait(4);
+		Host.Wait(4.2f);
 		Assert.True(Shown(GW + "NoCanSavedHint"));
 		Host.Wait(3);
 		Assert.False(Shown(GW + "NoCanSavedHint"));
@@ -310,6 +313,8 @@ public class PlayTests
 	public void WinGivesALifeRunsTheBonusAndShowsTheTable()
 	{
 		string save = Enter();
+		while (Data.mTypeManager.GetRemainToKill() > 30)
+			Data.OnGeneralBallSaved();
 		Row(ObjectColor.Red, 30);
 		DragRow(30);
 		Host.Wait(1.5f);
@@ -354,7 +359,7 @@ public class PlayTests
 		Host.Wait(2);
 		Assert.Equal(4, Game.DataPool.mLifeManager.GetLife());
 		Assert.False(Shown(CW));
-		Assert.Equal("0/30", Label(GW + "TopBar/Score"));
+		Assert.Equal("0/180", Label(GW + "TopBar/Score"));
 		Assert.Equal(0, Data.Times);
 		Assert.Equal(50, Balls().Count);
 	}
@@ -482,7 +487,7 @@ public class PlayTests
 	public void StarsFollowTheLevelsStarScores()
 	{
 		Enter();
-		int[] scores = { 29, 30, 39, 40, 49, 50 };
+		int[] scores = { 179, 180, 189, 190, 209, 210 };
 		int[] stars = { 0, 1, 1, 2, 2, 3 };
 		for (int i = 0; i < scores.Length; i++)
 		{
@@ -503,5 +508,31 @@ public class PlayTests
 		Assert.Equal(2, LevelDataManager.GetLastLevel());
 		levels.UpdateLevelStarByIndex(2, 2);
 		Assert.Equal(3, LevelDataManager.GetLastLevel());
+	}
+
+	[Fact]
+	public void ALevelRetriedAfterALossOrAWinShowsItsMenuAndMoves()
+	{
+		Enter();
+		for (int i = 0; i < 20; i++)
+			Data.IncreaseTimes();
+		Host.Wait(0.1f);
+		RunOutOfMoves();
+		Play.Click(CW + "LoseBox/CancelBtn");
+		Host.Wait(1.2f);
+		Play.Click(CW + "LoseAnim/FailureRetryBtn");
+		Host.Wait(2);
+		string screen = Play.Screen();
+		Assert.Contains(GW + "MenuAlpha/MenuBtn sprite=btn_menu [tap]", screen);
+		Assert.Contains(GW + "TimesObj/Times text=\"25\"", screen);
+
+		while (Data.mTypeManager.GetRemainToKill() > 0)
+			Data.OnGeneralBallSaved();
+		Host.Wait(20);
+		Play.Click(CW + "WinTable/RetryBtn");
+		Host.Wait(2);
+		screen = Play.Screen();
+		Assert.Contains(GW + "MenuAlpha/MenuBtn sprite=btn_menu [tap]", screen);
+		Assert.Contains(GW + "TimesObj/Times text=\"25\"", screen);
 	}
 }

@@ -153,7 +153,7 @@ public class PropsTests
 		BallObjectBase ball = Lone("Spawn");
 		UseOn(5, ball);
 		Assert.Equal(1, Manager.DataPool.mTypeManager.GetTotalKilled());
-		Assert.Contains(Bar + "Score text=\"1/30\"", Play.Screen());
+		Assert.Contains(Bar + "Score text=\"1/180\"", Play.Screen());
 		AssertSpent(5);
 	}
 

@@ -72,10 +72,11 @@ public class StartTests
 		Player.Command("key Escape");
 		Host.Frame();
 		Assert.True(Host.QuitRequested);
+		Assert.Equal(1, Play.Log(save).Split("Analytics.onKillProcess").Length - 1);
 
 		Play.Start(save);
 		Player.Command("quit");
-		Assert.Contains("Analytics.onKillProcess", Play.Log(save));
+		Assert.Equal(2, Play.Log(save).Split("Analytics.onKillProcess").Length - 1);
 	}
 
 	[Fact]

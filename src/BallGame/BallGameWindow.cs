@@ -106,6 +106,9 @@ namespace BallGame
         {
             m_Score.text = BallGameManager.DataPool.mTypeManager.GetTotalKilled().ToString() + "/" + BallGameManager.DataPool.mTypeManager.GetTotalNeedKill().ToString();
             m_Times.text = (BallGameManager.DataPool.TotalTimes - BallGameManager.DataPool.Times).ToString();
+            m_Times.gameObject.SetActive(true);
+            m_TimesFiveStep.gameObject.SetActive(false);
+            m_MenuBtn.SetActive(true);
             TipsIcon = null;
             m_LastFiveStepObj.GetComponent<CenterInCamera>().AdjustManually();
             ShowMission();

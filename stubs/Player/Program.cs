@@ -201,7 +201,6 @@ public static class Player
 				Host.Frame();
 				return "";
 			case "quit":
-				Host.Broadcast("OnApplicationQuit");
 				Application.Quit();
 				return "";
 		}

@@ -1,10 +1,11 @@
 // Stand-in for Unity's engine: colliders, Rigidbody, Collision and Physics (2-D shapes in x, y).
 // Each frame every active body (a Rigidbody with an enabled SphereCollider on its object) moves under Physics.gravity
-// and its velocity, then is pushed out of the other bodies (half each) and out of the solid colliders (enabled, no Rigidbody on their object, not isTrigger), in a few small steps, losing the
-// part of its velocity that goes into what it touches (or keeping only the way it went, when that is slower), so bodies
-// slide into a pile and come to rest. There is no bounce,
-// friction, rotation or z; touching bodies and solids get OnCollisionEnter once, then OnCollisionStay each frame
-// (no OnCollisionExit). Triggers take no part; trigger messages come only from code that sends them.
+// and its velocity in a few small steps; after each it is pushed out of the other bodies (half each) and out of the
+// solid colliders (enabled, no Rigidbody on their object, not isTrigger), and loses the part of its velocity that goes
+// into what it touches (or keeps only the way it went, when that is slower), so bodies slide into a pile and come to
+// rest. There is no bounce, friction, mass, rotation or z. Touching bodies and solids get OnCollisionEnter once, then
+// OnCollisionStay each frame (no OnCollisionExit). Triggers take no part; trigger messages come only from code that
+// sends them.
 using System;
 using System.Collections.Generic;
 using V2 = System.Numerics.Vector2;

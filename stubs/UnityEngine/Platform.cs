@@ -163,9 +163,11 @@ namespace UnityEngine
 			get { return Host.DataPath; }
 		}
 
-		/// <summary>Asks the host to end (Host.QuitRequested).</summary>
+		/// <summary>Sends OnApplicationQuit to the scene, once, as Unity's player does before it ends; asks the host to end (Host.QuitRequested).</summary>
 		public static void Quit()
 		{
+			if (!Host.QuitRequested)
+				Host.Broadcast("OnApplicationQuit");
 			Host.SetQuitRequested();
 		}
 	}
@@ -242,8 +244,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>The activity: Pay(goodID, object, method) says which good the pay dialog asks for and answers "3" (not paid);
-		/// OnExitGame(object, method) answers "1" (quit), each to that object's method on the next frame; OnMoreGameClicked()
-		/// says the page would open.</summary>
+		/// OnExitGame(object, method) says the exit dialog would open and answers "1" (quit), each to that object's method on the
+		/// next frame; OnMoreGameClicked() says the page would open.</summary>
 		public void Call(string methodName, params object[] args)
 		{
 			if (m_ClassName == "activity" && methodName == "Pay" && args.Length >= 3)
@@ -252,7 +254,10 @@ namespace UnityEngine
 				Answer(args[1] as string, args[2] as string, "3");
 			}
 			else if (m_ClassName == "activity" && methodName == "OnExitGame" && args.Length >= 2)
+			{
+				Console.Out.WriteLine("[activity] exit dialog would open");
 				Answer(args[0] as string, args[1] as string, "1");
+			}
 			else if (m_ClassName == "activity" && methodName == "OnMoreGameClicked")
 				Console.Out.WriteLine("[activity] more games page would open");
 			else
