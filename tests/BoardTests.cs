@@ -36,23 +36,16 @@ public class BoardTests
 			{
 				GameObject ball = Make(line[column - 1], (ObjectColor)((column + 2 * row) % 5 + 1), own);
 				if (ball != null)
-					cells[column, row] = Lay(ball, column, row);
+					cells[column, row] = Play.Lay(ball, column, row);
 			}
 		}
 		Host.Wait(0.5f);
 		return cells;
 	}
 
-	/// <summary>Lays the ball at rest on that cell: a ball from the pool keeps the velocity it had when it was taken out of the field.</summary>
-	static BallObjectBase Lay(GameObject ball, int column, int row)
-	{
-		ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
-		return Play.Lay(ball, column, row);
-	}
-
 	static BallObjectBase Lay(ObjectColor color, int column, int row)
 	{
-		return Lay(Manager.mFactory.CreateGeneralBall(color), column, row);
+		return Play.Lay(Manager.mFactory.CreateGeneralBall(color), column, row);
 	}
 
 	static GameObject Make(char kind, ObjectColor filler, BallObjectBase[] own)

@@ -69,11 +69,12 @@ public static class Play
 		return BallGameManager.Instance.mBallGameSceneManager.GetBlockPos(column, row);
 	}
 
-	/// <summary>Puts a ball the factory made into the field at that cell; it settles from there.</summary>
+	/// <summary>Puts a ball the factory made into the field at rest at that cell; it settles from there.</summary>
 	public static BallObjectBase Lay(GameObject ball, int column, int row)
 	{
 		ball.transform.parent = BallGameManager.Instance.mBallGameSceneManager.Spawn.transform;
 		ball.transform.position = Cell(column, row);
+		ball.GetComponent<Rigidbody>().velocity = Vector3.zero;  // a ball from the pool keeps the velocity it last had
 		return ball.GetComponent<BallObjectBase>();
 	}
 

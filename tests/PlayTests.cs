@@ -280,8 +280,7 @@ public class PlayTests
 		for (int i = 0; i < 50; i++)
 		{
 			int column = i % 7 + 1, row = i / 7 + 1;
-			BallObjectBase ball = Play.Lay(BallGameManager.Instance.mFactory.CreateGeneralBall((ObjectColor)((column + 2 * row) % 5 + 1)), column, row);
-			ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
+			Play.Lay(BallGameManager.Instance.mFactory.CreateGeneralBall((ObjectColor)((column + 2 * row) % 5 + 1)), column, row);
 		}
 		BallGameManager.Instance.mBallGameSceneManager.Spawn.ShowTips();
 		List<int> before = Balls().ConvertAll(b => b.Uni_ID);
