@@ -36,7 +36,12 @@ public class FieldTests
 	{
 		Play.Enter(2);
 		Host.Wait(3);
-		List<int> before = Balls().ConvertAll(b => b.Uni_ID);
+		// a board dealt at random may hold no group (the game then deals anew): a low ball's two nearest take its colour
+		List<BallObjectBase> settled = Balls();
+		BallObjectBase low = settled.Where(b => Mathf.Abs(b.transform.position.x) < 2).OrderBy(b => b.transform.position.y).First();
+		foreach (BallObjectBase near in settled.Where(b => b != low).OrderBy(b => Vector2.Distance(b.transform.position, low.transform.position)).Take(2))
+			BallGameManager.Instance.mFactory.ChangeGeneralBallColor(near.gameObject, low.Color);
+		List<int> before = settled.ConvertAll(b => b.Uni_ID);
 		List<BallObjectBase> marked = Play.Hinted();
 		Assert.Equal(3, marked.Count);
 		Assert.Equal(before, Balls().ConvertAll(b => b.Uni_ID));

@@ -86,11 +86,11 @@ public static class Play
 				BallGameManager.Instance.BallRecycle.RecycleBall(ball.gameObject);
 	}
 
-	/// <summary>Runs frames (up to five seconds) until the game's idle hint marks a group; returns it in an order that links (empty if none).</summary>
+	/// <summary>Runs frames (up to fifteen seconds, so that a board with no group is dealt anew first) until the game's idle hint marks a group; returns it in an order that links (empty if none).</summary>
 	public static List<BallObjectBase> Hinted()
 	{
 		List<BallObjectBase> marked = new List<BallObjectBase>();
-		for (int frame = 0; frame < 150 && marked.Count == 0; frame++)
+		for (int frame = 0; frame < 450 && marked.Count == 0; frame++)
 		{
 			Host.Frame();
 			foreach (BallObjectBase ball in BallGameManager.Instance.mBallGameSceneManager.Spawn.GetComponentsInChildren<BallObjectBase>())
