@@ -367,6 +367,26 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void ATimeBallDroppedByTheMoveThatClearsTheLastOneStartsAtItsFullCount()
+	{
+		Settled(8);
+		List<TimeBall> time = InSpawn<TimeBall>();
+		TimeBall blue = time.Find(t => t.Color == ObjectColor.Blue);
+		Manager.BallRecycle.RecycleBall(time.Find(t => t != blue).gameObject);
+		Play.ClearField(typeof(GeneralBall));
+		BallObjectBase[,] b = Board(new[] {
+			"rrr....",
+			"1bb...." }, blue);
+		Play.Link(b[1, 1], b[2, 1], b[3, 1]);
+		Host.Wait(1);
+		TimeBall dropped = Assert.Single(InSpawn<TimeBall>());
+		Assert.Equal("Time_15", Sprite(dropped.m_Struct.m_Label));
+		Play.Link(b[1, 2], b[2, 2], b[3, 2]);
+		Host.Wait(0.5f);
+		Assert.Equal("Time_14", Sprite(dropped.m_Struct.m_Label));
+	}
+
+	[Fact]
 	public void ATimeBallAtZeroLosesTheLevel()
 	{
 		Settled(8);

@@ -1,7 +1,8 @@
 /*
- * The game's event hub. Fire queues an event with its arguments; Update, which Game calls every
- * frame, hands each queued event to the handlers registered for it at that moment, in firing
- * order. Events fired while handlers run wait for the next Update.
+ * The game's event hub. Fire queues an event with its arguments and the handlers registered for it
+ * at that moment; Update, which Game calls every frame, hands each queued event, in firing order,
+ * to those of them that are still registered. Events fired while handlers run wait for the next
+ * Update.
  */
 using System.Collections.Generic;
 
@@ -12,7 +13,7 @@ namespace Framework.Event
     public class EventManager
     {
         private Dictionary<EventDefine, List<EventHandler>> m_Handlers = new Dictionary<EventDefine, List<EventHandler>>();
-        private List<KeyValuePair<EventDefine, object[]>> m_Queue = new List<KeyValuePair<EventDefine, object[]>>();
+        private List<System.Action> m_Queue = new List<System.Action>();
 
         public void RegisterEventHandler(EventDefine eventDefine, EventHandler handler)
         {
@@ -29,20 +30,21 @@ namespace Framework.Event
 
         public void Fire(EventDefine eventDefine, params object[] args)
         {
-            m_Queue.Add(new KeyValuePair<EventDefine, object[]>(eventDefine, args));
+            EventHandler[] handlers = m_Handlers.ContainsKey(eventDefine) ? m_Handlers[eventDefine].ToArray() : new EventHandler[0];
+            m_Queue.Add(delegate
+            {
+                foreach (EventHandler handler in handlers)
+                    if (m_Handlers[eventDefine].Contains(handler))
+                        handler(eventDefine, args);
+            });
         }
 
         public void Update()
         {
-            List<KeyValuePair<EventDefine, object[]>> queue = m_Queue;
-            m_Queue = new List<KeyValuePair<EventDefine, object[]>>();
-            foreach (KeyValuePair<EventDefine, object[]> e in queue)
-            {
-                if (!m_Handlers.ContainsKey(e.Key))
-                    continue;
-                foreach (EventHandler handler in m_Handlers[e.Key].ToArray())
-                    handler(e.Key, e.Value);
-            }
+            List<System.Action> queue = m_Queue;
+            m_Queue = new List<System.Action>();
+            foreach (System.Action deliver in queue)
+                deliver();
         }
     }
 }
