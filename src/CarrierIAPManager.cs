@@ -24,13 +24,13 @@ public class CarrierIAPManager : CarrierIAPInterface {
     }
 
     public bool InitIAP() {
-        return CarrierIAP.InitIAP();
+        return CarrierIAP != null && CarrierIAP.InitIAP();
     }
     public void CheckGameBackgroundMusic() {
-        CarrierIAP.CheckGameBackgroundMusic();
+        if (CarrierIAP != null) CarrierIAP.CheckGameBackgroundMusic();
     }
     public bool InitIAP(string gameName, string provider, string serviceTel, string loginNo, string callBackObjName, string callBackFunName) {
-        return CarrierIAP.InitIAP(gameName, provider, serviceTel, loginNo, callBackObjName, callBackFunName);
+        return CarrierIAP != null && CarrierIAP.InitIAP(gameName, provider, serviceTel, loginNo, callBackObjName, callBackFunName);
     }
     public void Pay(string goodID, string callBackObjName, string callBackFunName) {
         CarrierIAP.Pay(goodID, callBackObjName, callBackFunName);

@@ -24,7 +24,16 @@ public class Game : MonoBehaviour
 		
     //private static member
     private static Game         m_Instance = null;
-	public	static GameConfig	GameConfig = GameObject.FindWithTag("GameConfig").GetComponent<GameConfig>();
+	private static GameConfig	m_GameConfig = null;
+	public	static GameConfig	GameConfig
+	{
+		get
+		{
+			if (m_GameConfig == null)
+				m_GameConfig = GameObject.FindWithTag("GameConfig").GetComponent<GameConfig>();
+			return m_GameConfig;
+		}
+	}
 	
     /// <summary>
     /// 单件

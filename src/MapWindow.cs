@@ -1,7 +1,7 @@
 /*
  * Builds the level-map screen each time it is enabled. It hides the wait mask, decides from
  * PlayerPrefs flags which gift-bag offers and limited-time badges to show, spawns one map-region
- * object per area into the grid, and draws the life sprites and the diamond count. Start wires the
+ * object per area into the grid once, and draws the life sprites and the diamond count. Start wires the
  * buttons and subscribes to the life, diamond and gift-bag events, and OnDestroy removes those
  * subscriptions; each handler redraws only its own part. All gift-bag buttons go to one handler,
  * which maps the clicked object to a bag type and passes along whether that bag's limited-time
@@ -213,7 +213,10 @@ public class MapWindow : BaseWindow
 
         // Each region is named by its area number so InitFBPicWidget can find it by name. An area
         // is unlocked if it is at or below the last area, or is the next one when openNextRegion
-        // holds. For example, last area 2 with openNextRegion unlocks areas 1–3.
+        // holds. For example, last area 2 with openNextRegion unlocks areas 1–3. They are spawned
+        // on the first enable only; a later enable keeps them and the marker.
+        if (m_Grid.transform.childCount > 0)
+            return;
         for (int i = AreaMax; i > 0; i--)
         {
             Framework.Data.Tab_FubenArea fubenArea = Framework.Data.DataTable.GetFubenAreaByID(AreaMax);

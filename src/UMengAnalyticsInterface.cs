@@ -88,7 +88,7 @@ public class UMengAnalyticsInterface: AnalyticsTool {
 	
 	
 	public override bool RecordBuy(PropsType type, long elementGUID, Financial resume, int buyNum, int resumeNum) {
-		Umeng.GA.Buy(((int)type).ToString(), buyNum, resumeNum / buyNum);
+		Umeng.GA.Buy(((int)type).ToString(), buyNum, (double)resumeNum / buyNum);
 		return true;
 	}
 	public override bool RecordUse(PropsType type, int useNum, double price) {

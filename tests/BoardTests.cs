@@ -187,6 +187,29 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void ABallThatDriftsFromAChainWithAJellyLeavesIt()
+	{
+		Settled(4);
+		JellyCube jelly = At<JellyCube>(1, 1);
+		Play.ClearField();
+		BallObjectBase[,] b = Board(new[] {
+			"g......",
+			" g....." });
+		BallObjectBase near = b[2, 1], far = b[1, 2];
+		Player.Command("press " + jelly.transform.position.x + " " + jelly.transform.position.y);
+		Player.Command("move " + near.transform.position.x + " " + near.transform.position.y);
+		Player.Command("move " + far.transform.position.x + " " + far.transform.position.y);
+		// off the field: the last ball beside the jelly, the middle one 1.25 beyond it (ball reach 1.2, jelly reach 1.3)
+		jelly.transform.position = new Vector3(20, 0, 0);
+		far.transform.position = new Vector3(21, 0, 0);
+		near.transform.position = new Vector3(22.25f, 0, 0);
+		far.GetComponent<Rigidbody>().velocity = near.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		Player.Command("move 21 0");
+		Assert.True(jelly.Selected && far.Selected);
+		Assert.False(near.Selected);
+	}
+
+	[Fact]
 	public void ClearingAJellyBreaksTheIceCubeNextToIt()
 	{
 		Settled(12);

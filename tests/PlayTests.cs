@@ -483,6 +483,16 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void QuittingWhileTheBallsStillFallLeavesNoneToSpawn()
+	{
+		Enter(0.5f);
+		Play.Click(GW + "MenuAlpha/MenuBtn");
+		Play.Click(GW + "MenuAlpha/Main");
+		Play.Click(CW + "QuitConfirm/QuitSureBtn");
+		Assert.Equal(0, BallGameManager.Instance.mBallGameSceneManager.Spawn.SpawnBallCount);
+	}
+
+	[Fact]
 	public void StarsFollowTheLevelsStarScores()
 	{
 		Enter();

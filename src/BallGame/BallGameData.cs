@@ -130,6 +130,7 @@ namespace BallGame
                     if (SelectedBall[i] == null || SelectedBall[j] == null)
                         return;
 
+                    checkDistance = BallGameDefine.CheckSelectedDistanceBall;
                     if (SelectedBall[i].GetObjectType() == ObjectType.Block ||
                         SelectedBall[j].GetObjectType() == ObjectType.Block)
                     {

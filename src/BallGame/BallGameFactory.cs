@@ -81,7 +81,7 @@ namespace BallGame
                     {
                         type4 = (oldBallObj as IceBall).GetIceBallType();
                     }
-                    else
+                    else if (typeArg != -1)
                     {
                         type4 = (IceBallType)typeArg;
                     }

@@ -309,6 +309,12 @@ namespace BallGame
             {
                 pos2 = mSceneManager.Spawn.transform.FindChild(object2Name.ToString());
             }
+            if (pos2 == null)
+            {
+                ClearGuide();
+                OnGuideFinished();
+                return;
+            }
             TweenPosition tween = hand.AddComponent<TweenPosition>();
             hand.SetActive(true);
             tween.from = new Vector3(pos1.position.x, pos1.position.y, hand.transform.position.z);

@@ -112,6 +112,8 @@ namespace BallGame
                 isGuide = false;
             else if(levelID >= LevelDataManager.GetLastLevel())
                 isGuide = true;
+            else
+                isGuide = false;
 
             if (isReset)
             {

@@ -132,6 +132,7 @@ namespace BallGame
         public void StopAutoSave()
         {
             StopCoroutine("BeforeAutoSaveWait");
+            StopCoroutine("DoAutoSave");
         }
 
         public IEnumerator BeforeAutoSaveWait()
@@ -146,11 +147,11 @@ namespace BallGame
             
             if (BallGameManager.Instance.DataPool.Times < BallGameManager.Instance.DataPool.TotalTimes)
             {
-                StartCoroutine(DoAutoSave());
+                StartCoroutine("DoAutoSave");
                 
             }else if (BallGameManager.Instance.DataPool.GetSpecialBallList().Count > 0)
             {
-                StartCoroutine(DoAutoSave());
+                StartCoroutine("DoAutoSave");
             }
             else
             {

@@ -164,15 +164,18 @@ namespace BallGame
         }
 
 
+        private IEnumerator m_DropOthers;
+
         public void StopDropOtherBalls()
         {
-            StopCoroutine("DropOtherBalls");
+            if (m_DropOthers != null)
+                StopCoroutine(m_DropOthers);
         }
 
         public void DropOtherBalls(Tab_FubenCity levelTab, int playCount)
         {
             StopDropOtherBalls();
-            StartCoroutine(StartDropOthers(levelTab, playCount));
+            StartCoroutine(m_DropOthers = StartDropOthers(levelTab, playCount));
         }
 
         IEnumerator StartDropOthers(Tab_FubenCity levelTab, int playCount)
@@ -194,7 +197,7 @@ namespace BallGame
             if (SpawnBallCount > 0)
             {
                 StopCoroutine(StartDropOthers(levelTab, playCount));
-                StartCoroutine(StartDropOthers(levelTab, playCount));
+                StartCoroutine(m_DropOthers = StartDropOthers(levelTab, playCount));
             }
             else
             {
@@ -922,6 +925,7 @@ namespace BallGame
             StopCoroutine("Tips");
             StopDropOtherBalls();
             StopRemainBallCount();
+            StopAllCoroutines();
             for (int i = transform.childCount - 1; i >= 0; i--)
             {
 

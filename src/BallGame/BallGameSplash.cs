@@ -25,6 +25,12 @@ namespace BallGame
                 secondAim.gameObject.SetActive(false);
                 secondAimSprite.gameObject.SetActive(false);
             }
+            else
+            {
+                secondAim.gameObject.SetActive(true);
+                secondAimSprite.gameObject.SetActive(true);
+                secondAim.text = "x" + aimScore[1];
+            }
 
             firstAim.text = "x" + aimScore[0];
 

@@ -930,7 +930,7 @@ namespace BallGame
                     int count = Game.DataPool.GetPropsCountByType((BallGamePropsType)(int.Parse(m_Props[i].name)));
                     if (count <= 0)
                     {
-                        if (m_PropsCount[i].gameObject != null)//隐藏之前会报null.setactive(false) 故此判断一下
+                        if (m_PropsCount[i] != null)//隐藏之前会报null.setactive(false) 故此判断一下
                         {
                             m_PropsCount[i].gameObject.SetActive(false);
                         }

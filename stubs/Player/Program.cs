@@ -121,7 +121,6 @@ public static class Player
 		bottom.AddComponent<BoxCollider>().size = new Vector3(20, 1, 1);
 		bottom.AddComponent<BottomTrigger>();
 
-		Game.GameConfig = config;
 		Make("StartGame", null, 0).AddComponent<StartGame>();
 	}
 
