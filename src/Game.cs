@@ -52,7 +52,7 @@ public class Game : MonoBehaviour
 
 					m_Instance = obj.AddComponent<Game>();
 					
-					AnalyticsManager.Instance.RecordEvent(2.ToString());
+					AnalyticsManager.Instance.RecordEvent(((int)UMengAnalyticsInterface.SupportEvent.StartGame).ToString());
 					AnalyticsManager.Instance.RecordUserData_ByString(BallGameDefine.MID, string.Empty);
 				}
 			}

@@ -102,7 +102,7 @@ public class PropShopBox : MonoBehaviour
 			Destroy(gameObject);
 		}else
 		{
-			Game.BoxManger.ShowPayBox(Game.Globalization.GetWord(30002)
+			Game.BoxManger.ShowPayBox(Game.Globalization.GetWord(LanguageIDDefine.NoEnoughGem)
 				, ConfirmBuy, CancelBuy);
 		}
 	}

@@ -55,7 +55,7 @@ public class PropWidget : BaseWidget
     {
         if (Game.DataPool.DiamondCount < int.Parse(m_Price.text))
         {
-            Game.BoxManger.ShowNoticeBox(Game.Globalization.GetWord(30002));
+            Game.BoxManger.ShowNoticeBox(Game.Globalization.GetWord(LanguageIDDefine.NoEnoughGem));
             return;
         }
 

@@ -12,7 +12,7 @@ public class PropsAddTime : PropsBase
     public override void BeginUse()
     {
         Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Props_AddTime);
-        BallGame.BallGameManager.Instance.DataPool.BuyExtraTimes(5);
+        BallGame.BallGameManager.Instance.DataPool.BuyExtraTimes(BallGameDefine.BuyExtraTimesCount);
         BallGame.BallGameManager.Instance.mPropsManager.AnimPlayFinished();
     }
 

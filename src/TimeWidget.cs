@@ -36,7 +36,7 @@ public class TimeWidget : BaseWidget
     {
         if (Game.DataPool.DiamondCount < BallGameDefine.PreLifeDiamondValue)
         {
-            Game.BoxManger.ShowNoticeBox(Game.Globalization.GetWord(30002));
+            Game.BoxManger.ShowNoticeBox(Game.Globalization.GetWord(LanguageIDDefine.NoEnoughGem));
             return;
         }
 
