@@ -274,8 +274,6 @@ public class ClearingWidget : BaseWidget {
 	
 	private void OnShareBtnClicked(GameObject go)
 	{
-		Platform[] platforms = { Platform.WEIXIN , Platform.WEIXIN_CIRCLE};
-		
 		Social.SetWechatAppIdAndSecret(BallGameDefine.WeChatAppKey,BallGameDefine.WeChatAppSecret);
 		Social.SetTargetUrl(BallGameDefine.WeChatTargetUrl);
 		Social.ShareDelegate shareDelegate = delegate(Platform platform, int stCode, string errorMsg) {

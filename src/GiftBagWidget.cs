@@ -195,7 +195,7 @@ public class GiftBagWidget : BaseWidget {
 		
 		// 显示获得的礼包
 		Game.UIManager.CloseWidget();
-		GameObject oImage = Game.UIManager.ShowUIItem(UINames.GainShow) as GameObject;
+		GameObject oImage = Game.UIManager.ShowUIItem(UINames.GainShow);
 		oImage.GetComponent<GainShow>().Init(DataTable.GetShopByID((int)m_GiftBagType).Icon, 1);
 		oImage.transform.parent = Game.GameConfig.m_WidgetRoot;
 		oImage.transform.localPosition = Vector3.zero;

@@ -52,8 +52,7 @@ public class UtilityTools
 	public static Vector3 ConvertWorldPosByCamera(Camera fromCamera, Camera toCamere, Vector3 oldWorldPos)
 	{
 		Vector3 screenPos = fromCamera.WorldToScreenPoint (oldWorldPos);
-		Vector3 toWorldPos = toCamere.ScreenToWorldPoint (screenPos);
-		return toWorldPos;
+		return toCamere.ScreenToWorldPoint (screenPos);
 	}
 
     /// <summary>
