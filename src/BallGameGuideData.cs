@@ -14,15 +14,15 @@ public class BallGameGuideData
     public void Init(int levelID)
     {
         Tab_FubenCity level = DataTable.GetFubenCityByID(levelID);
-        string[] ss = level.BallNewplayer.Split('-');
-        string[] ss2 = level.GuideInfo.Split('|');
+        string[] ballParts = level.BallNewplayer.Split('-');
+        string[] guideIDs = level.GuideInfo.Split('|');
 
-        GuideColorIndex = int.Parse(ss[0]);
+        GuideColorIndex = int.Parse(ballParts[0]);
         GuideStepBalls = new Dictionary<int, List<int>>();
         GuideInforTabID = new List<int>();
-        for (int i = 1; i < ss.Length; i++)
+        for (int i = 1; i < ballParts.Length; i++)
         {
-            string[] data = ss[i].Split('|');
+            string[] data = ballParts[i].Split('|');
             List<int> balls = new List<int>();
             for (int j = 0; j < data.Length; j++)
             {
@@ -32,9 +32,9 @@ public class BallGameGuideData
             GuideStepBalls.Add(i, balls);
         }
 
-        for(int i = 0; i < ss2.Length; i++)
+        for(int i = 0; i < guideIDs.Length; i++)
         {
-            GuideInforTabID.Add(int.Parse(ss2[i]));
+            GuideInforTabID.Add(int.Parse(guideIDs[i]));
         }
     }
 

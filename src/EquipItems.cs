@@ -35,11 +35,11 @@ public class EquipItems : MonoBehaviour
                 {
                     InvGameItem item = new InvGameItem(id, o);
                     item.quality = (InvGameItem.Quality)Random.Range(0, qualityCount);
-                    // IDs not found in the database are skipped with a warning and do not stop the
-                    // rest.
                     item.itemLevel = NGUITools.RandomRange(o.minItemLevel, o.maxItemLevel);
                     eq.Equip(item);
                 }
+                // IDs not found in the database are skipped with a warning and do not stop the
+                // rest.
                 else Debug.LogWarning("Can't resolve the item ID of " + id);
             }
         }

@@ -16,13 +16,13 @@ public class FindSpriteInAltas : MonoBehaviour {
                 m_Sprites[i] = null;
             }
             UISprite[] tempSprites = gameObject.GetComponentsInChildren<UISprite>(true);
-            int cs = 0;
-            foreach (UISprite i in tempSprites)
+            int count = 0;
+            foreach (UISprite sprite in tempSprites)
             {
-                if (i.atlas.name == AltasName && i.spriteName == spriteName && cs < m_Sprites.Length)
+                if (sprite.atlas.name == AltasName && sprite.spriteName == spriteName && count < m_Sprites.Length)
                 {
-                    m_Sprites[cs] = i;
-                    ++cs;
+                    m_Sprites[count] = sprite;
+                    ++count;
                 }
             }
             find = false;

@@ -10,22 +10,22 @@ public class PropsNewHammer : PropsBase
 
     public override void BeginUse()
     {
-        foreach (BallObjectBase i in aimBalls)
+        foreach (BallObjectBase ball in aimBalls)
         {
-            if (i == null)
+            if (ball == null)
             {
                 continue;
             }
-            if (i is GeneralBall)
+            if (ball is GeneralBall)
             {
-                (i as GeneralBall).m_SaveEffect = EffectType.UsePropEffect;
+                (ball as GeneralBall).m_SaveEffect = EffectType.UsePropEffect;
             }
-            else if (i is JellyCube)
+            else if (ball is JellyCube)
             {
                 GameObject go = BallGameManager.Instance.mFactory.GetEffect(EffectType.UsePropEffect);
-                go.transform.localPosition = i.gameObject.transform.position;
+                go.transform.localPosition = ball.gameObject.transform.position;
             }
-            i.IsSaved(SaveCauseFactor.PropsNewHammer);
+            ball.IsSaved(SaveCauseFactor.PropsNewHammer);
         }
     }
 
@@ -33,12 +33,12 @@ public class PropsNewHammer : PropsBase
     {
         List<BallObjectBase> result = BallGameManager.Instance.DataPool.GetBlockInSceneByType<JellyCube>();
         result.AddRange(BallGameManager.Instance.DataPool.GetBlockInSceneByType<IceCube>());
-        List<System.Type> temp = new List<System.Type>();
-        temp.Add(typeof(CrossBall));
-        temp.Add(typeof(BombBall));
-        temp.Add(typeof(FireBall));
-        temp.Add(typeof(ColorBall));
-        result.AddRange(BallGameManager.Instance.DataPool.GetBallInSpawnExceptTypeList(temp));
+        List<System.Type> exceptTypes = new List<System.Type>();
+        exceptTypes.Add(typeof(CrossBall));
+        exceptTypes.Add(typeof(BombBall));
+        exceptTypes.Add(typeof(FireBall));
+        exceptTypes.Add(typeof(ColorBall));
+        result.AddRange(BallGameManager.Instance.DataPool.GetBallInSpawnExceptTypeList(exceptTypes));
         return result;
     }
 
