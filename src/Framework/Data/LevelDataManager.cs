@@ -236,8 +236,7 @@ namespace Framework.Data
             }
             AnalyticsManager.Instance.RecordPlayerLevel(lastLevel.ToString());
 
-            Dictionary<string, string> tempDictionary;
-            tempDictionary = new Dictionary<string, string>();
+            Dictionary<string, string> tempDictionary = new Dictionary<string, string>();
             // The MID event and argument are only sent when the remote config value for
             // "EnableMID" is exactly "true".
             string enableMid = Umeng.Analytics.GetConfigParamForKey("EnableMID");

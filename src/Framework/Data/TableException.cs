@@ -14,8 +14,7 @@ namespace Framework.Data
         /// </summary>
         internal static TableException ErrorReader(string fort, params object[] args)
         {
-            string info = string.Format(fort, args);
-            return new TableException(info);
+            return new TableException(string.Format(fort, args));
         }
 
         /// <summary>
@@ -23,8 +22,7 @@ namespace Framework.Data
         /// </summary>
         internal static TableException ErrorData(string fort, params object[] args)
         {
-            string info = string.Format(fort, args);
-            return new TableException(info);
+            return new TableException(string.Format(fort, args));
         }
 	}
 

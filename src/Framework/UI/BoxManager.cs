@@ -41,7 +41,7 @@ namespace Framework.UI
 			{
 				return;
 			}
-			GameObject loadingBox = CreateBox(BoxType.LoadingBox);
+			CreateBox(BoxType.LoadingBox);
 		}
 		
 		private GameObject CreateBox(BoxType type)
