@@ -75,11 +75,10 @@ namespace Framework.Life
                 PlayerPrefs.SetString(BallGameDefine.LastLostLifeKey, string.Empty + beginLifeTime.ToBinary());
             }
             
-            // This local holds the seconds elapsed, not the field of the same name. For example,
-            // with 2 lives and 4000 seconds elapsed, 2 lives are added, giving 4, and the period
+            // For example, with 2 lives and 4000 seconds elapsed, 2 lives are added, giving 4, and the period
             // start moves to 400 seconds ago, leaving 1400 seconds to the next life.
-            long intervalTime = getDateTimeLong(System.DateTime.Now) - getDateTimeLong(beginLifeTime);
-            int addLifeNum = (int)(intervalTime / addLifeTime);
+            long elapsedTime = getDateTimeLong(System.DateTime.Now) - getDateTimeLong(beginLifeTime);
+            int addLifeNum = (int)(elapsedTime / addLifeTime);
             if (addLifeNum >= maxLifeNum - CurrentLife)
             {
                 // When the refills would fill the lives, the count is capped at the maximum and
@@ -88,7 +87,7 @@ namespace Framework.Life
             }
             else
             {
-                beginLifeTime = System.DateTime.Now.AddSeconds(-(intervalTime % addLifeTime));
+                beginLifeTime = System.DateTime.Now.AddSeconds(-(elapsedTime % addLifeTime));
             }
             CurrentLife += addLifeNum;
             this.intervalTime = 0;
@@ -102,12 +101,12 @@ namespace Framework.Life
             {
                 if (CurrentLife < maxLifeNum)
                 {
-                    long nowTime = getDateTimeLong(System.DateTime.Now) - getDateTimeLong(beginLifeTime);
+                    long elapsedTime = getDateTimeLong(System.DateTime.Now) - getDateTimeLong(beginLifeTime);
                     // The comparison is strict, so exactly 1800 seconds waits for a later check.
-                    if (nowTime > addLifeTime)
+                    if (elapsedTime > addLifeTime)
                     {
                         int lastLife = CurrentLife;
-                        CurrentLife += (int)(nowTime / addLifeTime);
+                        CurrentLife += (int)(elapsedTime / addLifeTime);
                         if (lastLife != CurrentLife)
                         {
                             Game.Log("Timer Increase Life");
@@ -119,7 +118,7 @@ namespace Framework.Life
                         // Only whole periods are added to the start time; for example, 3700
                         // seconds adds 2 lives and moves the start by 3600, keeping the 100 left
                         // over.
-                        beginLifeTime = beginLifeTime.AddSeconds(addLifeTime * (nowTime / addLifeTime));
+                        beginLifeTime = beginLifeTime.AddSeconds(addLifeTime * (elapsedTime / addLifeTime));
                         SaveLife();
                     }
                 }
@@ -186,12 +185,12 @@ namespace Framework.Life
             }
             // Returns the seconds until the next life, for example 1200 after 600 seconds elapsed,
             // and 0 when lives are full or a refill is overdue.
-            long beginTime = getDateTimeLong(System.DateTime.Now) - getDateTimeLong(beginLifeTime);
-            if (addLifeTime - beginTime < 0)
+            long elapsedTime = getDateTimeLong(System.DateTime.Now) - getDateTimeLong(beginLifeTime);
+            if (addLifeTime - elapsedTime < 0)
             {
                 return 0;
             }
-            return (int)(addLifeTime - beginTime);
+            return (int)(addLifeTime - elapsedTime);
         }
 
     }

@@ -35,10 +35,10 @@ namespace Framework.UI
 					MapWinScrollDragAmount = new Vector3(0, -1f*height, 0);	
 				}
 				
-				MapWindow baseWin0 = baseWin as MapWindow;
-				baseWin0.m_ScrollView.transform.localPosition = MapWinScrollDragAmount;
-				baseWin0.m_ScrollView.GetComponent<UIPanel>().clipOffset = new Vector2(MapWinScrollDragAmount.x, -1f * MapWinScrollDragAmount.y);
-				baseWin0.GetComponent<MapWindowLoader>().OnDragFinished();
+				MapWindow mapWin = baseWin as MapWindow;
+				mapWin.m_ScrollView.transform.localPosition = MapWinScrollDragAmount;
+				mapWin.m_ScrollView.GetComponent<UIPanel>().clipOffset = new Vector2(MapWinScrollDragAmount.x, -1f * MapWinScrollDragAmount.y);
+				mapWin.GetComponent<MapWindowLoader>().OnDragFinished();
 			}
 			return baseWin;
 		}
