@@ -156,7 +156,7 @@ namespace BallGame
             if (BallGameManager.Instance.isGuide)
             {
                 if (BallGameManager.Instance.mBallGameGuideManager.CheckBallIsGuideBall(ballObj)
-                    && (int)BallGameManager.Instance.mBallGameGuideManager.GuideTotalStep > 1)
+                    && BallGameManager.Instance.mBallGameGuideManager.GuideTotalStep > BallGameGuideStep.BeingInit)
                 {
                     return true;
                 }
@@ -1174,7 +1174,7 @@ namespace BallGame
             {
                 Tab_FubenBarrier barrierMap = DataTable.GetFubenBarrierByID(i);
                 BarrierIcon iconType = BarrierIcon.None;
-                for (int icon = 0; icon < 15; icon++)
+                for (int icon = 0; icon < (int)BarrierIcon.End; icon++)
                 {
                     if (barrierMap.Resource != ((BarrierIcon)icon).ToString())
                         continue;
@@ -1241,7 +1241,7 @@ namespace BallGame
                 colorMap[6] = data.BombColor;
             }
 
-            if (data.BalldropType == 3 && data.GravityBalltype != "-1")
+            if (data.BalldropType == (int)BallGameWallType.GravityWalls && data.GravityBalltype != "-1")
             {
                 blockType[7] = data.GravityBalltype;
                 xMap[7] = data.GravityPosX;

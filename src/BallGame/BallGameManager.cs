@@ -189,7 +189,7 @@ namespace BallGame
             }
             else
             {
-                if (curFuBenCity.BalldropType != 3)
+                if (curFuBenCity.BalldropType != (int)BallGameWallType.GravityWalls)
                     CreateBalls(CreateCount);
             }
             #endregion
@@ -429,8 +429,7 @@ namespace BallGame
                         block = mFactory.CreateGlassBall();
                         break;
                     case BallMapObjType.TimeBall:
-                        ObjectColor color = ((ObjectColor)data.arg2);
-                        block = mFactory.CreateTimeBall(data.arg1,color);
+                        block = mFactory.CreateTimeBall(data.arg1, (ObjectColor)data.arg2);
                         break;
                     case BallMapObjType.GeneralBall:
                         block = mFactory.CreateGeneralBall((ObjectColor)data.arg1);

@@ -17,8 +17,7 @@ namespace BallGame
             }
             set
             {
-                bool temp = m_selected;
-                if (temp == value)
+                if (m_selected == value)
                 {
                     return;
                 }
@@ -30,27 +29,27 @@ namespace BallGame
                 //播放出战音效
                 if (m_selected && this is BallBase)
                 {
-                    List<BallBase> temp1 = BallGameManager.Instance.DataPool.GetBallInSelectionByType<BallBase>(typeof(BallBase));
+                    List<BallBase> selectedBalls = BallGameManager.Instance.DataPool.GetBallInSelectionByType<BallBase>(typeof(BallBase));
 
-                    for (int i = temp1.Count - 1; i >= 0; i--)
+                    for (int i = selectedBalls.Count - 1; i >= 0; i--)
                     {
-                        if (temp1[i] is IceBall)
+                        if (selectedBalls[i] is IceBall)
                         {
-                            temp1.RemoveAt(i);
+                            selectedBalls.RemoveAt(i);
                         }
                     }
 
-                    if (temp1.Count >= 12)
+                    if (selectedBalls.Count >= 12)
                     {
                         Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Click_12);
                     }
-                    else if (temp1.Count <= 1)
+                    else if (selectedBalls.Count <= 1)
                     {
                         Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Click_01);
                     }
                     else
                     {
-                        Game.Audio.PlaySound((BallGameDefine.SoundName)(10 + temp1.Count - 1));
+                        Game.Audio.PlaySound((BallGameDefine.SoundName)((int)BallGameDefine.SoundName.Sound_Ball_Click_01 + selectedBalls.Count - 1));
                     }
                 }
                 else if(m_selected && this is JellyCube)

@@ -84,7 +84,7 @@ namespace BallGame
 
             Ray ray = new Ray(selfPos, (targetPos - selfPos));
 
-            RaycastHit[] rayHit = Physics.RaycastAll(ray, Mathf.Abs(Vector3.Distance(selfPos, targetPos)), 1 << 9);
+            RaycastHit[] rayHit = Physics.RaycastAll(ray, Mathf.Abs(Vector3.Distance(selfPos, targetPos)), 1 << (int)BallGameDefine.GameObjectLayer.Barrier);
 
             for (int i = rayHit.Length - 1; i >= 0; i--)
             {

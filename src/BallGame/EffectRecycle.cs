@@ -57,7 +57,7 @@ namespace BallGame
 
         private GameObject CreateEffectObj(string effectName)
         {
-            for (int i = 0; i < 25; i++)
+            for (int i = 0; i < (int)EffectType.End; i++)
             {
                 if (((EffectType)i).ToString() == effectName)
                 {
