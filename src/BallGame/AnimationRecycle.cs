@@ -46,8 +46,7 @@ namespace BallGame
             }
             else
             {
-                GameObject animObj = Game.Resource.LoadPrefab("BallGame/Animator/" + animName);
-                return animObj;
+                return Game.Resource.LoadPrefab("BallGame/Animator/" + animName);
             }
         }
 

@@ -51,8 +51,7 @@ namespace BallGame
             }
             float height = IceAnchor[1].localPosition.y - IceAnchor[0].localPosition.y;
             float width = IceAnchor[1].localPosition.x - IceAnchor[0].localPosition.x;
-            Vector3 useTF = IceAnchor[0].localPosition + new Vector3(width * (xPos - 1), height * (yPos - 1), 0);
-            return useTF;
+            return IceAnchor[0].localPosition + new Vector3(width * (xPos - 1), height * (yPos - 1), 0);
         }
 
         public void ShowGameFailBox()

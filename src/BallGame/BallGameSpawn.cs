@@ -327,8 +327,7 @@ namespace BallGame
                 ball.transform.position = blockPos;
                 if (monsterIDs.Contains(int.Parse(ball.name)))
                 {
-                    IceBallType ballType = (IceBallType)color;
-                    BallGameManager.Instance.DataPool.ConvertBallTypeWithoutDestroy(ball, BallType.IceBall, ObjectColor.None, (int)ballType);
+                    BallGameManager.Instance.DataPool.ConvertBallTypeWithoutDestroy(ball, BallType.IceBall, ObjectColor.None, color);
                 }
             }
 
@@ -356,8 +355,7 @@ namespace BallGame
             bool isNeedReset = false;
             for (int i = 0; i < ballList.Count - 1; i++)
             {
-                float checkDis = BallGameDefine.CheckSelectedDistanceBall;
-                if (Vector2.Distance(ballList[i].transform.position, ballList[i + 1].transform.position) > checkDis)
+                if (Vector2.Distance(ballList[i].transform.position, ballList[i + 1].transform.position) > BallGameDefine.CheckSelectedDistanceBall)
                 {
                     isNeedReset = true;
                     break;
@@ -408,7 +406,7 @@ namespace BallGame
                 if (ballIds[i] >= 100)
                 {
                     Tab_BallgameGuide tabBallgameGuide = DataTable.GetBallgameGuideByID(ballIds[i]);
-                    ball = BallGameManager.Instance.mBallGameSceneManager.IceRoot.transform.FindChild(tabBallgameGuide.PosX.ToString()).gameObject;
+                    ball = BallGameManager.Instance.mBallGameSceneManager.IceRoot.transform.FindChild(tabBallgameGuide.PosX).gameObject;
                 }
                 else
                 {
@@ -760,7 +758,7 @@ namespace BallGame
                 Collider[] obj = Physics.OverlapSphere(ballParent.position, BallGameDefine.MaxTipsBallDis);
                 foreach (Collider childObj in obj)
                 {
-                    BallObjectBase mBallObjectBase = ((Transform)childObj.transform).GetComponent<BallObjectBase>();
+                    BallObjectBase mBallObjectBase = childObj.transform.GetComponent<BallObjectBase>();
                     if (mBallObjectBase == null)
                     {
                         mBallObjectBase = childObj.transform.parent.GetComponentInParent<BallObjectBase>();
@@ -787,7 +785,7 @@ namespace BallGame
                     }
                     if (mBallObjectBase is FireBall || mBallObjectBase is IceBall || mBallObjectBase is GlassBall)
                     {
-                        continue; ;
+                        continue;
                     }
 
                     if (mBallObjectBase.Color == ballParent.GetComponent<BallObjectBase>().Color)

@@ -19,8 +19,7 @@ namespace BallGame
 
             if (mAnimator == null)
             {
-                BallGameDefine.HumanAnimType humanAnimationType = (BallGameDefine.HumanAnimType)UnityEngine.Random.Range(1, 6);
-                ShowHumanAnim(humanAnimationType);
+                ShowHumanAnim((BallGameDefine.HumanAnimType)UnityEngine.Random.Range(1, 6));
             }
         }
 

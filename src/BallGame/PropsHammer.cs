@@ -36,8 +36,7 @@ namespace BallGame
             go.transform.parent = BallGameManager.Instance.mBallGameSceneManager.transform;
             Vector3 temp = aimBalls[0].transform.position;
             go.transform.position = new Vector3(temp.x, temp.y, -10);
-            Animator m_Animator = go.transform.GetComponentInChildren<Animator>();
-            m_Animator.Play("Stand");
+            go.transform.GetComponentInChildren<Animator>().Play("Stand");
         }
 
         public override int GetMyTabID()
