@@ -64,42 +64,42 @@ namespace BallGame
             switch (toType)
             {
                 case BallType.General:
-                    GeneralBall general1 = ballFrom.AddComponent<GeneralBall>();
-                    general1.Init(toColor);
+                    GeneralBall general = ballFrom.AddComponent<GeneralBall>();
+                    general.Init(toColor);
                     break;
                 case BallType.Cross:
-                    CrossBall cross2 = ballFrom.AddComponent<CrossBall>();
-                    cross2.Init(CrossBallType.BigCross, toColor);
+                    CrossBall cross = ballFrom.AddComponent<CrossBall>();
+                    cross.Init(CrossBallType.BigCross, toColor);
                     break;
                 case BallType.Bomb:
-                    BombBall bomb3 = ballFrom.AddComponent<BombBall>();
-                    bomb3.Init(toColor);
+                    BombBall bomb = ballFrom.AddComponent<BombBall>();
+                    bomb.Init(toColor);
                     break;
                 case BallType.IceBall:
-                    IceBallType type4 = IceBallType.ThreeTime;
+                    IceBallType iceType = IceBallType.ThreeTime;
                     if (typeArg==-1&&oldBallObj is IceBall)
                     {
-                        type4 = (oldBallObj as IceBall).GetIceBallType();
+                        iceType = (oldBallObj as IceBall).GetIceBallType();
                     }
                     else if (typeArg != -1)
                     {
-                        type4 = (IceBallType)typeArg;
+                        iceType = (IceBallType)typeArg;
                     }
-                    IceBall ice4 = ballFrom.AddComponent<IceBall>();
-                    ice4.Init(type4);
+                    IceBall ice = ballFrom.AddComponent<IceBall>();
+                    ice.Init(iceType);
                     break;
                 case BallType.ColorBall:
-                    ColorBall color5 = ballFrom.AddComponent<ColorBall>();
-                    color5.Init();
+                    ColorBall colorBall = ballFrom.AddComponent<ColorBall>();
+                    colorBall.Init();
                     break;
                 case BallType.Glass:
-                    GlassBall glass6 = ballFrom.AddComponent<GlassBall>();
-                    glass6.Init();
+                    GlassBall glass = ballFrom.AddComponent<GlassBall>();
+                    glass.Init();
                     break;
                 case BallType.FireBall:
-                    FireBall fire7 = ballFrom.AddComponent<FireBall>();
-                    fire7.Init();
-                    fire7.CanNotFiredOtherInTimes = typeArg;
+                    FireBall fire = ballFrom.AddComponent<FireBall>();
+                    fire.Init();
+                    fire.CanNotFiredOtherInTimes = typeArg;
                     break;
                 default:
                     {
@@ -398,8 +398,7 @@ namespace BallGame
 
         public GameObject CreatePrompt()
         {
-            GameObject prompt = Game.Resource.LoadEffect("Prompt");
-            return prompt;
+            return Game.Resource.LoadEffect("Prompt");
         }
 
         public GameObject CreateCrossCollider(CrossBallType type)
@@ -443,8 +442,7 @@ namespace BallGame
 
         public GameObject CreatePropsAnim(BallGamePropsAnims anim)
         {
-            GameObject obj = Game.Resource.LoadPrefab("BallGame/GameProps/" + anim.ToString());
-            return obj;
+            return Game.Resource.LoadPrefab("BallGame/GameProps/" + anim.ToString());
         }
 
         public GameObject CreateFireBlock()

@@ -223,15 +223,15 @@ namespace BallGame
 
         public bool CheckBallIsGuideBall(BallObjectBase objBase)
         {
-            List<int> l= m_GuideData.GetGuideBallsByStep(GuideSaveStep);
+            List<int> ballNameList = m_GuideData.GetGuideBallsByStep(GuideSaveStep);
             int ballName = int.Parse(objBase.gameObject.name);
             if (objBase is BlockBase)
             {
-                for (int i = 0; i < l.Count; i++)
+                for (int i = 0; i < ballNameList.Count; i++)
                 {
-                    if (l[i] >= 100)
+                    if (ballNameList[i] >= 100)
                     {
-                        if (ballName == int.Parse(DataTable.GetBallgameGuideByID(l[i]).PosX))
+                        if (ballName == int.Parse(DataTable.GetBallgameGuideByID(ballNameList[i]).PosX))
                         {
                             return true;
                         }
@@ -245,7 +245,7 @@ namespace BallGame
                 {
                     return false;
                 }
-                return l.Contains(ballName);
+                return ballNameList.Contains(ballName);
             }
         }
 

@@ -113,9 +113,9 @@ namespace BallGame
             m_LastFiveStepObj.GetComponent<CenterInCamera>().AdjustManually();
             ShowMission();
             RefreshPropsCount(EventDefine.BallGameRefreshPropsCount, null);
-            Color BallColor = BallGameManager.mBallGameSceneManager.GuideBgMask.GetComponent<SpriteRenderer>().color;
-            BallColor.a = 0.48f;
-            BallGameManager.mBallGameSceneManager.GuideBgMask.GetComponent<SpriteRenderer>().color = BallColor;
+            Color guideBgMaskColor = BallGameManager.mBallGameSceneManager.GuideBgMask.GetComponent<SpriteRenderer>().color;
+            guideBgMaskColor.a = 0.48f;
+            BallGameManager.mBallGameSceneManager.GuideBgMask.GetComponent<SpriteRenderer>().color = guideBgMaskColor;
             //Hide
             if (BallGameManager.isGuide)
             {
@@ -734,7 +734,7 @@ namespace BallGame
                 return;
             }
 
-            BallGameStatus result = (BallGameStatus)((int)args[0]);
+            BallGameStatus result = (BallGameStatus)args[0];
             if (this != null && this.gameObject != null)//回主菜单的时候会出空指针
             {
                 StartCoroutine(WaitingResult(result));
@@ -748,16 +748,16 @@ namespace BallGame
 
         public void TimesUpdate(EventDefine eventDefine, object[] args)  
         {
-            int usedTimes = BallGameManager.DataPool.TotalTimes - BallGameManager.DataPool.Times;
+            int remainTimes = BallGameManager.DataPool.TotalTimes - BallGameManager.DataPool.Times;
             if (m_Times != null)
             {
                 
-                m_TimesFiveStep.text = usedTimes.ToString();
+                m_TimesFiveStep.text = remainTimes.ToString();
                 if (!m_Times.gameObject.activeSelf)
                 {
-                    m_Times.text = usedTimes.ToString();
+                    m_Times.text = remainTimes.ToString();
                 }
-                if (usedTimes == 5 && BallGameManager.isBeAutoSave == false)//5步自动显示最后一步提示
+                if (remainTimes == 5 && BallGameManager.isBeAutoSave == false)//5步自动显示最后一步提示
                 {
                     m_Times.gameObject.SetActive(false);
                     m_TimesFiveStep.gameObject.SetActive(true);
@@ -788,7 +788,7 @@ namespace BallGame
                     }
                     return;
                 }
-                if (BallGameManager.isBeAutoSave == true && usedTimes>0)//新手引导修正
+                if (BallGameManager.isBeAutoSave == true && remainTimes>0)//新手引导修正
                 {
                     m_Times.gameObject.SetActive(true);
                     m_TimesFiveStep.gameObject.SetActive(false);
@@ -796,13 +796,13 @@ namespace BallGame
                     m_MenuBtn.SetActive(false);
                 }
 
-                if (usedTimes > 5)
+                if (remainTimes > 5)
                 {
                     m_Times.gameObject.SetActive(true);
                     m_TimesFiveStep.gameObject.SetActive(false);
                     m_Times.GetComponent<TweenScale>().enabled = true;
                 }
-                else if (usedTimes == 0)
+                else if (remainTimes == 0)
                 {
                     TweenScale tweenScale = m_Times.GetComponent<TweenScale>();
                     if(tweenScale!=null)
@@ -1003,7 +1003,7 @@ namespace BallGame
         #endregion
         public void OnTimeTweenScaleFinished(GameObject scaleObj)
         {
-            TweenScale scale = scaleObj.GetComponent<TweenScale>(); ;
+            TweenScale scale = scaleObj.GetComponent<TweenScale>();
 
             scale.enabled = false;
 

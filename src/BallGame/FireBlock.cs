@@ -22,7 +22,7 @@ namespace BallGame
             //获得fireblock附近的球
             Collider[] box = Physics.OverlapSphere(transform.position, BallGameDefine.MaxFiredBallDisByFireBlock);
 
-            List<GeneralBall> TempCollider = new List<GeneralBall>();
+            List<GeneralBall> nearBalls = new List<GeneralBall>();
 
             for (int i = 0; i < box.Length; i++)
             {
@@ -42,23 +42,23 @@ namespace BallGame
                     continue;
                 }
 
-                TempCollider.Add(tempBall);
+                nearBalls.Add(tempBall);
             }
 
-            if (TempCollider.Count <= 0)
+            if (nearBalls.Count <= 0)
             {
                 Game.Log("No Ball Can Fired");
                 return;
             }
 
-            for (int i = 0; i < TempCollider.Count; i++)
+            for (int i = 0; i < nearBalls.Count; i++)
             {
-                if (TempCollider[i] == null || TempCollider[i].gameObject == null)
+                if (nearBalls[i] == null || nearBalls[i].gameObject == null)
                 {
                     continue;
                 }
 
-                BallGameManager.Instance.DataPool.ConvertBallTypeWithoutDestroy(TempCollider[i].gameObject, BallType.FireBall, ObjectColor.Yellow, BallGameManager.Instance.DataPool.Times);
+                BallGameManager.Instance.DataPool.ConvertBallTypeWithoutDestroy(nearBalls[i].gameObject, BallType.FireBall, ObjectColor.Yellow, BallGameManager.Instance.DataPool.Times);
             }
         }
 
