@@ -75,8 +75,8 @@ namespace Framework.Life
                 PlayerPrefs.SetString(BallGameDefine.LastLostLifeKey, string.Empty + beginLifeTime.ToBinary());
             }
             
-            // For example, with 2 lives and 4000 seconds elapsed, 2 lives are added, giving 4, and the period
-            // start moves to 400 seconds ago, leaving 1400 seconds to the next life.
+            // For example, with 2 lives and 4000 seconds elapsed, 2 lives are added, giving 4, and
+            // the period start moves to 400 seconds ago, leaving 1400 seconds to the next life.
             long elapsedTime = getDateTimeLong(System.DateTime.Now) - getDateTimeLong(beginLifeTime);
             int addLifeNum = (int)(elapsedTime / addLifeTime);
             if (addLifeNum >= maxLifeNum - CurrentLife)
